@@ -11,57 +11,6 @@ namespace DorraBex
 {
     public partial class Form1 : Form
     {
-        private bool mPreviewPositionInitialized;
-        private const int DatabaseSchemaVersion = 14;
-        private const string AutoPlaySettingKey = "AutoPlay";
-        private const string PreviewVisibleSettingKey = "PreviewVisible";
-        private const string ShowAllSingersSettingKey = "ShowAllSingers";
-        private const string MainVideoMonitorSettingKey = "MainVideoMonitor";
-        private const string MainVideoFullScreenSettingKey = "MainVideoFullScreen";
-        private const string FadeOutDurationSettingKey = "FadeOutDurationMs";
-        private const string IdleOverlayEnabledSettingKey = "IdleOverlayEnabled";
-        private const string IdleOverlayTextSettingKey = "IdleOverlayText";
-        private const string IdleOverlayImagePathSettingKey = "IdleOverlayImagePath";
-        private const string QueueTickerEnabledSettingKey = "QueueTickerEnabled";
-        private const string QueueTickerSongCountSettingKey = "QueueTickerSongCount";
-        private const string RequestQrCodeEnabledSettingKey = "RequestQrCodeEnabled";
-        private const string OnlineApiBaseUrlSettingKey = "OnlineApiBaseUrl";
-        private const string OnlineAuthTokenSettingKey = "OnlineAuthToken";
-        private const string OnlineUserNameSettingKey = "OnlineUserName";
-        private const string OnlineHostNameSettingKey = "OnlineHostName";
-        private const string OnlineRequestUrlSettingKey = "OnlineRequestUrl";
-        private const string DefaultIdleOverlayText = "KaraokeDJ Pro";
-        private int mMainVideoMonitorIndex;
-        private bool mMainVideoFullScreen;
-        private bool mHasMainVideoWindowBounds;
-        private OnlineRequestsForm mOnlineRequestsForm;
-        private int mOnlineWaitingRequestCount;
-        private bool mSoftwareLicenseActivated;
-        private int mSelectedSingerId;
-        private bool mLoadingSettings;
-
-        internal CheckBox chkAutoPlay;
-        internal CheckBox chkShowAllSingers;
-        internal DataGridViewTextBoxColumn id;
-        internal DataGridViewTextBoxColumn artist;
-        internal DataGridViewTextBoxColumn song;
-        internal DataGridViewTextBoxColumn discid;
-        internal DataGridViewTextBoxColumn location;
-        private bool mPreviewVisible;
-        private int mFadeOutDurationMs;
-        private bool mIdleOverlayEnabled;
-        private string mIdleOverlayText;
-        private string mIdleOverlayImagePath;
-        private bool mQueueTickerEnabled;
-        private int mQueueTickerSongCount;
-        private bool mRequestQrCodeEnabled;
-        private string mOnlineApiBaseUrl;
-        private string mOnlineAuthToken;
-        private string mOnlineUserName;
-        private string mOnlineHostName;
-        private string mOnlineRequestUrl;
-        private string mSoftwareLicenseKey;
-
         private void OpenSettingsDialog()
         {
             using (SettingsForm settingsForm = new SettingsForm(

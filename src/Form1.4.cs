@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
@@ -16,6 +17,9 @@ using System.Data.SQLite;
 using CDGNet;
 
 using System.Linq;
+using MiniExcelLibs;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 
 namespace DorraBex
 {
@@ -876,5 +880,309 @@ namespace DorraBex
             }
         }
 
+        private DataGridViewRow GetSelectedSongRow() {
+            DataGridViewCell currentCell = DataGridView1.CurrentCell;
+            if (currentCell != null && currentCell.RowIndex >= 0) {
+                return DataGridView1.Rows[currentCell.RowIndex];
+            }
+
+            return DataGridView1.SelectedRows.Count > 0 ? DataGridView1.SelectedRows[0] : null;
+        }
+
+        /// <summary>
+        /// The box offers the existing singers and takes a new name. Cancel gives null.
+        /// </summary>
+        private string ShowSingerSelectionDialog() {
+            List<string> singerNames = new List<string>();
+            using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+            using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                sqlConnection.Open();
+                command.CommandText = "SELECT name FROM singers ORDER BY name";
+                using (SQLiteDataReader reader = command.ExecuteReader()) {
+                    while (reader.Read()) {
+                        singerNames.Add(Convert.ToString(reader["name"]));
+                    }
+                }
+            }
+
+            using (QueueSingerEditorForm dialog = new QueueSingerEditorForm(mSelectedSingerName, singerNames.ToArray())) {
+                return dialog.ShowDialog(this) == DialogResult.OK ? dialog.SingerName : null;
+            }
+        }
+
+        /// <summary>
+        /// An existing singer is found without regard to case; otherwise a new, visible one is made.
+        /// </summary>
+        private static int GetOrCreateSingerId(string singerName) {
+            using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+            using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                sqlConnection.Open();
+                command.CommandText = "SELECT id FROM singers WHERE name = @name COLLATE NOCASE ORDER BY id LIMIT 1";
+                command.Parameters.AddWithValue("@name", singerName.Trim());
+                object existingId = command.ExecuteScalar();
+                if (existingId != null && existingId != DBNull.Value) {
+                    return Convert.ToInt32(existingId);
+                }
+
+                command.CommandText = "INSERT INTO singers(name, hidden) VALUES(@name, 0); SELECT last_insert_rowid();";
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        /// <summary>
+        /// OR IGNORE leaves a song already in the singer's list as it is, so it is listed once.
+        /// </summary>
+        private static void AddSongToSingerLibrary(int singerId, int karaokeId) {
+            ExecuteSingerSongCommand("INSERT OR IGNORE INTO singer_songs(singer_id, karaoke_id) VALUES(@singerId, @karaokeId)", singerId, karaokeId);
+        }
+
+        private void RemoveSongFromSingerMenuItem_Click(object sender, EventArgs e) {
+            int karaokeId = GetRowIntValue(GetSelectedSongRow(), 0);
+            if (karaokeId <= 0 || mSelectedSingerId <= 0) {
+                return;
+            }
+
+            ExecuteSingerSongCommand("DELETE FROM singer_songs WHERE singer_id = @singerId AND karaoke_id = @karaokeId", mSelectedSingerId, karaokeId);
+            GetFiles();
+        }
+
+        private static void ExecuteSingerSongCommand(string commandText, int singerId, int karaokeId) {
+            using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+            using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                sqlConnection.Open();
+                command.CommandText = commandText;
+                command.Parameters.AddWithValue("@singerId", singerId);
+                command.Parameters.AddWithValue("@karaokeId", karaokeId);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private void kamikazeFromSingerListMenuItem_Click(object sender, EventArgs e) {
+            QueueRandomSongForSelectedSinger(true);
+        }
+
+        private void kamikazeFromFullLibraryMenuItem_Click(object sender, EventArgs e) {
+            QueueRandomSongForSelectedSinger(false);
+        }
+
+        /// <summary>
+        /// Kamikaze: a random song from the selected singer's list, or from the whole library, is
+        /// queued for that singer. Nothing is queued when there is no song to choose.
+        /// </summary>
+        private void QueueRandomSongForSelectedSinger(bool fromSingerLibrary) {
+            DataGridViewRow singerRow = GetSelectedSingerRow();
+            int singerId = GetRowIntValue(singerRow, 0);
+            if (singerId <= 0) {
+                return;
+            }
+
+            string artist;
+            string song;
+            string location;
+            using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+            using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                sqlConnection.Open();
+                command.CommandText = fromSingerLibrary
+                    ? "SELECT k.artist, k.song, k.location FROM karaoke k INNER JOIN singer_songs ss ON ss.karaoke_id = k.id WHERE ss.singer_id = @singerId ORDER BY RANDOM() LIMIT 1"
+                    : "SELECT artist, song, location FROM karaoke ORDER BY RANDOM() LIMIT 1";
+                command.Parameters.AddWithValue("@singerId", singerId);
+                using (SQLiteDataReader reader = command.ExecuteReader()) {
+                    if (!reader.Read()) {
+                        return;
+                    }
+
+                    artist = Convert.ToString(reader["artist"]);
+                    song = Convert.ToString(reader["song"]);
+                    location = Convert.ToString(reader["location"]);
+                }
+            }
+
+            AddSongToQueue(artist, song, location, GetCellText(singerRow, 1));
+        }
+
+        private void SearchButton_Click(object sender, EventArgs e) {
+            GetFiles();
+        }
+
+        private void SearchBox_KeyDown(object sender, KeyEventArgs e) {
+            if (e.KeyCode != Keys.Enter) {
+                return;
+            }
+
+            // The key is consumed so the single-line box does not beep.
+            e.SuppressKeyPress = true;
+            GetFiles();
+        }
+
+        private void EditSongMenuItem_Click(object sender, EventArgs e) {
+            DataGridViewRow selectedRow = GetSelectedSongRow();
+            int karaokeId = GetRowIntValue(selectedRow, 0);
+            if (karaokeId <= 0) {
+                return;
+            }
+
+            // The library columns are 0 id, 1 artist, 2 song, 3 disc id and 4 location.
+            using (EditSongForm editor = new EditSongForm(GetCellText(selectedRow, 3), GetCellText(selectedRow, 1), GetCellText(selectedRow, 2))) {
+                if (editor.ShowDialog(this) != DialogResult.OK) {
+                    return;
+                }
+
+                using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+                using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                    sqlConnection.Open();
+                    command.CommandText = "UPDATE karaoke SET discid = @discid, artist = @artist, song = @song WHERE id = @id";
+                    command.Parameters.AddWithValue("@discid", editor.DiscId);
+                    command.Parameters.AddWithValue("@artist", editor.Artist);
+                    command.Parameters.AddWithValue("@song", editor.Song);
+                    command.Parameters.AddWithValue("@id", karaokeId);
+                    command.ExecuteNonQuery();
+                }
+            }
+
+            GetFiles();
+        }
+
+        private void dgvSongQueue_DragEnter(object sender, DragEventArgs e) {
+            e.Effect = e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        /// <summary>
+        /// Each dropped .cdg, .zip or .mp4 is queued with the library's artist and title, or with
+        /// its file name when the library does not hold it. Other files are not taken.
+        /// </summary>
+        private void dgvSongQueue_DragDrop(object sender, DragEventArgs e) {
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+            if (files == null) {
+                return;
+            }
+
+            foreach (string file in files) {
+                if (!IsSupportedStartupFile(file)) {
+                    continue;
+                }
+
+                string artistName;
+                string songName;
+                if (!TryGetSongMetadataForDisplay(file, out artistName, out songName)) {
+                    songName = Path.GetFileNameWithoutExtension(file);
+                }
+
+                AddSongToQueue(artistName, songName, file);
+            }
+        }
+
+        private void ExportSingersExcelMenuItem_Click(object sender, EventArgs e) {
+            ExportSelectedSingerSongs("Excel Workbook (*.xlsx)|*.xlsx", "xlsx", ExportSingerSongsToExcel);
+        }
+
+        private void ExportSingersPdfMenuItem_Click(object sender, EventArgs e) {
+            ExportSelectedSingerSongs("PDF Document (*.pdf)|*.pdf", "pdf", ExportSingerSongsToPdf);
+        }
+
+        private void ExportSelectedSingerSongs(string filter, string extension, Action<string, List<string[]>, string> export) {
+            DataGridViewRow singerRow = GetSelectedSingerRow();
+            int singerId = GetRowIntValue(singerRow, 0);
+            if (singerId <= 0) {
+                return;
+            }
+
+            string singerName = GetCellText(singerRow, 1);
+            using (SaveFileDialog saveDialog = new SaveFileDialog()) {
+                saveDialog.Title = "Export Song Library";
+                saveDialog.Filter = filter;
+                saveDialog.DefaultExt = extension;
+                saveDialog.AddExtension = true;
+                saveDialog.OverwritePrompt = true;
+                saveDialog.FileName = singerName + " Songs." + extension;
+                if (saveDialog.ShowDialog(this) != DialogResult.OK) {
+                    return;
+                }
+
+                try {
+                    export(singerName, GetSingerSongsForExport(singerId), saveDialog.FileName);
+                    MessageBox.Show(this, "Song library exported to " + saveDialog.FileName, "Export Song Library", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                catch (Exception ex) {
+                    MessageBox.Show(this, "The song library could not be exported." + Environment.NewLine + Environment.NewLine + ex.Message, "Export Song Library", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Artist, song and disc id of each of the singer's songs, in the library's order.
+        /// </summary>
+        private static List<string[]> GetSingerSongsForExport(int singerId) {
+            List<string[]> songs = new List<string[]>();
+            using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
+            using (SQLiteCommand command = sqlConnection.CreateCommand()) {
+                sqlConnection.Open();
+                command.CommandText =
+                    "SELECT k.artist, k.song, k.discid FROM karaoke k INNER JOIN singer_songs ss ON ss.karaoke_id = k.id " +
+                    "WHERE ss.singer_id = @singerId ORDER BY LOWER(k.song)";
+                command.Parameters.AddWithValue("@singerId", singerId);
+                using (SQLiteDataReader reader = command.ExecuteReader()) {
+                    while (reader.Read()) {
+                        songs.Add(new[] { Convert.ToString(reader["artist"]), Convert.ToString(reader["song"]), Convert.ToString(reader["discid"]) });
+                    }
+                }
+            }
+
+            return songs;
+        }
+
+        /// <summary>
+        /// A header row, then a row a song. The sheet carries the singer's name, less the characters
+        /// Excel refuses in a sheet name and cut to its 31-character limit.
+        /// </summary>
+        private static void ExportSingerSongsToExcel(string singerName, List<string[]> songs, string path) {
+            string sheetName = Regex.Replace(singerName, @"[\[\]:*?/\\]", string.Empty);
+            sheetName = sheetName.Length == 0 ? "Songs" : sheetName.Substring(0, Math.Min(31, sheetName.Length));
+            List<Dictionary<string, object>> rows = songs
+                .Select(song => new Dictionary<string, object> { { "Artist", song[0] }, { "Song", song[1] }, { "Disc ID", song[2] } })
+                .ToList();
+            MiniExcel.SaveAs(path, rows, true, sheetName, ExcelType.XLSX, null, true);
+        }
+
+        /// <summary>
+        /// The singer's name as the title, then artist, song and disc id in three columns, on as many
+        /// A4 pages as the list needs.
+        /// </summary>
+        private static void ExportSingerSongsToPdf(string singerName, List<string[]> songs, string path) {
+            string fontName = Environment.OSVersion.Platform == PlatformID.Win32NT ? "Arial" : "DejaVu Sans";
+            XFont titleFont = new XFont(fontName, 16, XFontStyle.Bold);
+            XFont headerFont = new XFont(fontName, 10, XFontStyle.Bold);
+            XFont rowFont = new XFont(fontName, 10, XFontStyle.Regular);
+            double[] columns = { 40, 240, 470 };
+
+            using (PdfDocument document = new PdfDocument()) {
+                document.Info.Title = singerName;
+                PdfPage page = null;
+                XGraphics graphics = null;
+                double top = 0;
+                for (int i = -1; i < songs.Count; i++) {
+                    if (page == null || top > page.Height.Point - 50) {
+                        if (graphics != null) {
+                            graphics.Dispose();
+                        }
+
+                        page = document.AddPage();
+                        page.Size = PdfSharpCore.PageSize.A4;
+                        graphics = XGraphics.FromPdfPage(page);
+                        graphics.DrawString(singerName, titleFont, XBrushes.Black, columns[0], 50);
+                        top = 80;
+                    }
+
+                    string[] cells = i < 0 ? new[] { "Artist", "Song", "Disc ID" } : songs[i];
+                    for (int column = 0; column < columns.Length; column++) {
+                        graphics.DrawString(cells[column], i < 0 ? headerFont : rowFont, XBrushes.Black, columns[column], top);
+                    }
+
+                    top += 16;
+                }
+
+                graphics.Dispose();
+                document.Save(path);
+            }
+        }
     }
 }

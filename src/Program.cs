@@ -1108,4 +1108,14 @@ namespace DorraBex
             }
         }
     }
+
+    static class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new Form1(args));
+        }
+    }
 }

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DorraBex.Tests
+{
+    public class StartupTests : UiTest
+    {
+        [Fact]
+        public void FirstStartMakesTheDatabaseAndShowsAnUnregisteredMainWindow()
+        {
+            WithMainWindow(form =>
+            {
+                Assert.True(File.Exists(DatabasePath));
+                Assert.Equal(14L, Convert.ToInt64(Scalar("PRAGMA user_version")));
+                Assert.Equal("All Songs", form.dgvSingers.Rows[0].Cells[1].Value);
+                Assert.Equal("Unregistered", form.mLicenseStatusLabel.Text);
+                Assert.True(((VideoWindow)Field(form, "mVideoWindow")).IsPlaying == false);
+            });
+        }
+    }
+}
