@@ -29,6 +29,9 @@ namespace DorraBex.Tests
         /// </summary>
         static UiTest()
         {
+            // Mono's X input method support crashes libX11 when a window thread ends; the
+            // program's video windows each run on their own thread.
+            Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
             TextRenderer.MeasureText("DorraBex", new System.Drawing.Font("Segoe UI", 9F));
         }
 
@@ -161,10 +164,84 @@ namespace DorraBex.Tests
             throw new MissingFieldException(type.Name, name);
         }
 
-        /// <summary>The text of an open message box (Mono's MessageBoxForm keeps it in msgbox_text).</summary>
-        protected static string MessageBoxText(Form form)
+        /// <summary>Runs a trigger that opens dialogs, then waits until the script has answered them all.</summary>
+        protected static DialogScript Drive(DialogScript script, Action trigger)
         {
-            return form.GetType().Name == "MessageBoxForm" ? (string)Field(form, "msgbox_text") : null;
+            using (script)
+            {
+                trigger();
+                WaitUntil(() => script.Done);
+                Pump(300);
+            }
+
+            return script;
+        }
+
+        /// <summary>Raises a control's event as Windows Forms would, through its protected On method.</summary>
+        protected static void Raise(Control control, string onMethod, EventArgs args)
+        {
+            Call(control, onMethod, args);
+        }
+
+        /// <summary>
+        /// A CD+G file: packet 0 loads the colours (0 blue, 1 red), packet 1 clears the screen to
+        /// blue, and packet tilePacket draws a solid red tile at row 5, column 10 (x 60-65, y 60-71).
+        /// </summary>
+        protected static void WriteCdg(string path, int packets, int tilePacket)
+        {
+            byte[] data = new byte[packets * 24];
+            data[0] = 0x09;
+            data[1] = 30;
+            data[4] = 0x00;
+            data[5] = 0x0F;
+            data[6] = 0x3C;
+            data[7] = 0x00;
+            data[24] = 0x09;
+            data[25] = 1;
+            data[28] = 0;
+            int tile = tilePacket * 24;
+            data[tile] = 0x09;
+            data[tile + 1] = 6;
+            data[tile + 4] = 0;
+            data[tile + 5] = 1;
+            data[tile + 6] = 5;
+            data[tile + 7] = 10;
+            for (int i = 0; i < 12; i++)
+            {
+                data[tile + 8 + i] = 0x3F;
+            }
+
+            File.WriteAllBytes(path, data);
+        }
+
+        /// <summary>The colour the main video window shows at a point of the CD+G screen.</summary>
+        protected static System.Drawing.Color MainVideoPixel(Form1 form, int x, int y)
+        {
+            Form window = (Form)Field(Field(form, "mVideoWindow"), "window");
+            PictureBox picture = (PictureBox)Field(window, "cdgPictureBox");
+            return (System.Drawing.Color)window.Invoke(new Func<System.Drawing.Color>(() =>
+                picture.Image == null ? System.Drawing.Color.Empty : ((System.Drawing.Bitmap)picture.Image).GetPixel(x, y)));
+        }
+
+        protected static void DropFiles(Form1 form, params string[] paths)
+        {
+            DataObject data = new DataObject(DataFormats.FileDrop, paths);
+            Raise(form.dgvSongQueue, "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+        }
+
+        protected static string[] QueueColumn(Form1 form, int column)
+        {
+            return form.dgvSongQueue.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
+        }
+
+        protected static string[] LibraryColumn(Form1 form, int column)
+        {
+            return form.DataGridView1.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
+        }
+
+        protected void AddLibrarySong(string discId, string artist, string song, string location)
+        {
+            Scalar("INSERT INTO karaoke(discid, artist, song, location) VALUES(@p0, @p1, @p2, @p3)", discId, artist, song, location);
         }
 
         protected static T FindControl<T>(Control parent, Func<T, bool> match) where T : Control
@@ -206,7 +283,8 @@ namespace DorraBex.Tests
 
     /// <summary>
     /// Answers the dialogs a handler opens, in order: each step waits for an open form it accepts
-    /// and acts on it. A WinForms timer on the UI thread runs inside the dialogs' modal loops.
+    /// and acts on it. A WinForms timer on the UI thread runs inside the dialogs' modal loops; the
+    /// actions are posted, so one that opens another modal dialog does not hold up the next step.
     /// </summary>
     public sealed class DialogScript : IDisposable
     {
@@ -221,7 +299,7 @@ namespace DorraBex.Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
                 {
-                    if (steps.Count > 0 && form.Visible && steps.Peek()(form))
+                    if (steps.Count > 0 && form.Visible && form.IsHandleCreated && steps.Peek()(form))
                     {
                         steps.Dequeue();
                         break;
@@ -246,7 +324,7 @@ namespace DorraBex.Tests
                     return false;
                 }
 
-                action(typed);
+                form.BeginInvoke(new Action(() => action(typed)));
                 return true;
             });
             return this;
@@ -262,11 +340,46 @@ namespace DorraBex.Tests
                     return false;
                 }
 
-                Messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                form.Close();
+                Messages.Add((string)Private(form, "msgbox_text"));
+                form.BeginInvoke(new Action(form.Close));
                 return true;
             });
             return this;
+        }
+
+        /// <summary>Types a path into the next open or save file dialog and confirms it.</summary>
+        public DialogScript File(string path)
+        {
+            steps.Enqueue(form =>
+            {
+                if (form.GetType().Name != "DialogForm" || !(Private(form, "owner") is FileDialog))
+                {
+                    return false;
+                }
+
+                object dialog = Private(form, "owner");
+                form.BeginInvoke(new Action(() =>
+                {
+                    ((ComboBox)Private(dialog, "fileNameComboBox")).Text = path;
+                    ((Button)Private(dialog, "openSaveButton")).PerformClick();
+                }));
+                return true;
+            });
+            return this;
+        }
+
+        private static object Private(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return field.GetValue(target);
+                }
+            }
+
+            return null;
         }
 
         public void Dispose()
