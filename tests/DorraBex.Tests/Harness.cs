@@ -59,23 +59,53 @@ namespace DorraBex.Tests
             }
         }
 
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> UiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
+        private static readonly Thread UiThread = StartUiThread();
+
+        /// <summary>
+        /// All tests share one STA thread, as the program has one main thread: Mono's WinForms
+        /// synchronization context marshals through a control made on the first thread that
+        /// installs it.
+        /// </summary>
+        private static Thread StartUiThread()
+        {
+            Thread thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (Action work in UiWork.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
+
         protected static void OnUiThread(Action body)
         {
             Exception error = null;
-            Thread thread = new Thread(() =>
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
             {
-                try
+                UiWork.Add(() =>
                 {
-                    body();
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "The UI thread did not finish.");
+                    try
+                    {
+                        body();
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                Assert.True(done.Wait(TimeSpan.FromMinutes(3)), "The UI thread did not finish.");
+            }
+
             if (error != null)
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
