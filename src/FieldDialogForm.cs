@@ -64,6 +64,25 @@ namespace DorraBex
             return control;
         }
 
+        /// <summary>A read-only grid of whole-row selection filling the space left, with the columns named.</summary>
+        protected DataGridView AddGrid(params string[] columnHeaders)
+        {
+            DataGridView grid = AddRow(null, new DataGridView(), 0F);
+            grid.AllowUserToAddRows = false;
+            grid.AllowUserToDeleteRows = false;
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            grid.MultiSelect = false;
+            grid.ReadOnly = true;
+            grid.RowHeadersVisible = false;
+            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            foreach (string header in columnHeaders)
+            {
+                grid.Columns.Add(header, header);
+            }
+
+            return grid;
+        }
+
         protected Button AddButton(string text, DialogResult result)
         {
             Button button = new Button();

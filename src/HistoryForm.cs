@@ -15,18 +15,7 @@ namespace DorraBex
             : base("Play History", new Size(720, 460))
         {
             MaximizeBox = true;
-            grid = AddRow(null, new DataGridView(), 0F);
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            grid.ReadOnly = true;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.Columns.Add("date", "Date");
-            grid.Columns.Add("time", "Time");
-            grid.Columns.Add("singer", "Singer");
-            grid.Columns.Add("artist", "Artist");
-            grid.Columns.Add("song", "Song");
+            grid = AddGrid("Date", "Time", "Singer", "Artist", "Song");
             CancelButton = AddButton("Close", DialogResult.Cancel);
 
             using (SQLiteConnection connection = new SQLiteConnection(connectionString))

@@ -35,18 +35,7 @@ namespace DorraBex
             ShowInTaskbar = true;
             StartPosition = FormStartPosition.CenterScreen;
 
-            grid = AddRow(null, new DataGridView(), 0F);
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            grid.MultiSelect = false;
-            grid.ReadOnly = true;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.Columns.Add("singer", "Singer");
-            grid.Columns.Add("artist", "Artist");
-            grid.Columns.Add("song", "Song");
-            grid.Columns.Add("requestedAt", "Requested At");
+            grid = AddGrid("Singer", "Artist", "Song", "Requested At");
             lblStatus = AddRow(null, new Label(), 26F);
 
             Button btnClose = AddButton("Close", DialogResult.None);

@@ -20,27 +20,31 @@ namespace DorraBex.Tests
     /// </summary>
     public abstract class UiTest : IDisposable
     {
-        protected readonly string DataFolder;
+        private static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "dorrabex-tests-" + Process.GetCurrentProcess().Id);
         protected readonly string Files;
 
         /// <summary>
-        /// Fontconfig reads XDG_DATA_HOME when it first starts and aborts Mono if that folder then
-        /// changes under it, so it is started on the real one before any test moves it.
+        /// The per-user data folder (XDG_DATA_HOME under Mono) is set once, before anything draws:
+        /// fontconfig reads it and aborts Mono if it changes under it. Mono's X input method
+        /// support crashes libX11 when a window thread ends, and the program's video windows each
+        /// run on their own thread, so it is turned off.
         /// </summary>
         static UiTest()
         {
-            // Mono's X input method support crashes libX11 when a window thread ends; the
-            // program's video windows each run on their own thread.
             Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
-            TextRenderer.MeasureText("DorraBex", new System.Drawing.Font("Segoe UI", 9F));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataRoot);
         }
 
         protected UiTest()
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "dorrabex-tests-" + Guid.NewGuid().ToString("N"));
-            Files = Path.Combine(DataFolder, "files");
+            string programData = Path.Combine(DataRoot, "DorraBex");
+            if (Directory.Exists(programData))
+            {
+                Directory.Delete(programData, true);
+            }
+
+            Files = Path.Combine(Path.GetTempPath(), "dorrabex-files-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Files);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
         }
 
         protected string DatabasePath
@@ -52,7 +56,7 @@ namespace DorraBex.Tests
         {
             try
             {
-                Directory.Delete(DataFolder, true);
+                Directory.Delete(Files, true);
             }
             catch (IOException)
             {
@@ -83,8 +87,11 @@ namespace DorraBex.Tests
             return thread;
         }
 
+        private static bool uiThreadStuck;
+
         protected static void OnUiThread(Action body)
         {
+            Assert.False(uiThreadStuck, "An earlier test left the UI thread stuck.");
             Exception error = null;
             using (ManualResetEventSlim done = new ManualResetEventSlim())
             {
@@ -103,7 +110,12 @@ namespace DorraBex.Tests
                         done.Set();
                     }
                 });
-                Assert.True(done.Wait(TimeSpan.FromMinutes(3)), "The UI thread did not finish.");
+                if (!done.Wait(TimeSpan.FromMinutes(2)))
+                {
+                    uiThreadStuck = true;
+                    Assert.Fail("The UI thread did not finish; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f =>
+                        f.GetType().Name + " '" + f.Text + "' " + (f.GetType().Name == "MessageBoxForm" ? (string)Field(f, "msgbox_text") : string.Empty))));
+                }
             }
 
             if (error != null)
@@ -112,9 +124,41 @@ namespace DorraBex.Tests
             }
         }
 
-        /// <summary>Starts the program's main window, waits for its startup, runs body and closes it.</summary>
-        protected void WithMainWindow(Action<Form1> body)
+        /// <summary>
+        /// Makes the database with the program's own schema, with the idle animation and the
+        /// queue ticker off: libgdiplus draws text through pango, which is not safe to use from
+        /// several threads at once, and those two repaint 30 times a second on the video windows'
+        /// threads.
+        /// </summary>
+        protected void EnsureDatabase()
         {
+            if (File.Exists(DatabasePath))
+            {
+                return;
+            }
+
+            Directory.CreateDirectory(Path.GetDirectoryName(DatabasePath));
+            SQLiteConnection.CreateFile(DatabasePath);
+            using (SQLiteConnection connection = new SQLiteConnection(DatabaseLocation.GetDatabaseConnectionString()))
+            {
+                connection.Open();
+                Call(typeof(Form1), "CreateDatabaseSchema", connection);
+            }
+
+            Scalar("INSERT INTO app_settings(setting_key, setting_value) VALUES('IdleOverlayEnabled', '0'), ('QueueTickerEnabled', '0')");
+        }
+
+        /// <summary>
+        /// Starts the program's main window, waits for its startup, runs body and closes it. The
+        /// database is made first unless the test is of the first start.
+        /// </summary>
+        protected void WithMainWindow(Action<Form1> body, bool firstStart = false)
+        {
+            if (!firstStart)
+            {
+                EnsureDatabase();
+            }
+
             OnUiThread(() =>
             {
                 Form1 form = new Form1(new string[0]);
@@ -200,8 +244,9 @@ namespace DorraBex.Tests
             using (script)
             {
                 trigger();
-                WaitUntil(() => script.Done);
+                WaitUntil(() => script.Done, 20000);
                 Pump(300);
+                Assert.True(script.Failure == null, script.Failure);
             }
 
             return script;
@@ -322,17 +367,34 @@ namespace DorraBex.Tests
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         public readonly List<string> Messages = new List<string>();
 
+        private readonly Stopwatch sinceLastStep = Stopwatch.StartNew();
+
+        /// <summary>Set when a step found no form to act on for 15 s; the dialogs are then closed.</summary>
+        public string Failure;
+
         public DialogScript()
         {
             timer.Interval = 50;
             timer.Tick += (s, e) =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                List<Form> open = Application.OpenForms.Cast<Form>().Reverse().ToList();
+                foreach (Form form in open)
                 {
                     if (steps.Count > 0 && form.Visible && form.IsHandleCreated && steps.Peek()(form))
                     {
                         steps.Dequeue();
-                        break;
+                        sinceLastStep.Restart();
+                        return;
+                    }
+                }
+
+                if (steps.Count > 0 && sinceLastStep.ElapsedMilliseconds > 15000)
+                {
+                    Failure = "No step matched; open: " + string.Join(", ", open.Select(f => f.GetType().Name + " '" + f.Text + "'"));
+                    steps.Clear();
+                    foreach (Form form in open.Where(f => f.Modal))
+                    {
+                        form.Close();
                     }
                 }
             };
@@ -375,6 +437,31 @@ namespace DorraBex.Tests
                 return true;
             });
             return this;
+        }
+
+        /// <summary>Records the next message box's text and presses its button with the given text.</summary>
+        public DialogScript Message(string button)
+        {
+            steps.Enqueue(form =>
+            {
+                if (form.GetType().Name != "MessageBoxForm")
+                {
+                    return false;
+                }
+
+                Messages.Add((string)Private(form, "msgbox_text"));
+                Button target = form.Controls.OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button);
+                form.BeginInvoke(new Action(target.PerformClick));
+                return true;
+            });
+            return this;
+        }
+
+        /// <summary>Clicks a button of the next open form of type T, found by its field name.</summary>
+        public DialogScript Click<T>(string buttonField) where T : Form
+        {
+            // OnClick, since PerformClick does nothing for a button on a tab page not shown.
+            return On<T>(form => typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Private(form, buttonField), new object[] { EventArgs.Empty }));
         }
 
         /// <summary>Types a path into the next open or save file dialog and confirms it.</summary>

@@ -41,7 +41,7 @@ namespace DorraBex.Tests
         {
             string first = Path.Combine(Files, "One.cdg");
             string second = Path.Combine(Files, "Two.zip");
-            WithMainWindow(_ => { });
+            EnsureDatabase();
             AddLibrarySong("D1", "Alpha", "First Song", first);
             AddLibrarySong("D2", "Beta", "Second Song", Path.Combine(Files, "Other.mp4"));
 
@@ -76,7 +76,7 @@ namespace DorraBex.Tests
         {
             string clip = Path.Combine(Files, "Clip.mp4");
             File.WriteAllBytes(clip, new byte[64]);
-            WithMainWindow(_ => { });
+            EnsureDatabase();
             AddLibrarySong("", "A", "Song A", Path.Combine(Files, "A.mp4"));
             AddLibrarySong("", "B", "Song B", Path.Combine(Files, "B.mp4"));
             AddLibrarySong("", "C", "Song C", clip);
@@ -121,7 +121,7 @@ namespace DorraBex.Tests
         [Fact]
         public void SingerLibrariesKamikazeAndHiddenSingers()
         {
-            WithMainWindow(_ => { });
+            EnsureDatabase();
             AddLibrarySong("", "A", "Song A", Path.Combine(Files, "A.mp4"));
             AddLibrarySong("", "B", "Song B", Path.Combine(Files, "B.mp4"));
 

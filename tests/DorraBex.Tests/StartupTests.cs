@@ -18,7 +18,7 @@ namespace DorraBex.Tests
                 Assert.Equal("All Songs", form.dgvSingers.Rows[0].Cells[1].Value);
                 Assert.Equal("Unregistered", form.mLicenseStatusLabel.Text);
                 Assert.True(((VideoWindow)Field(form, "mVideoWindow")).IsPlaying == false);
-            });
+            }, true);
         }
     }
 }
