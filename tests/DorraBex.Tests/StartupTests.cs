@@ -20,5 +20,20 @@ namespace DorraBex.Tests
                 Assert.True(((VideoWindow)Field(form, "mVideoWindow")).IsPlaying == false);
             }, true);
         }
+
+        [Fact]
+        public void HelpDocumentationOpensAndCloses()
+        {
+            WithMainWindow(form =>
+            {
+                string help = null;
+                Drive(new DialogScript().On<DocumentationForm>(documentation =>
+                {
+                    help = FindControl<TextBox>(documentation, box => box.ReadOnly).Text;
+                    documentation.AcceptButton.PerformClick();
+                }), () => form.mHelpDocumentationMenuItem.PerformClick());
+                Assert.Contains("BACKUP AND RESTORE", help);
+            });
+        }
     }
 }
