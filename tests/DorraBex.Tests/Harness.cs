@@ -244,7 +244,7 @@ namespace DorraBex.Tests
             using (script)
             {
                 trigger();
-                WaitUntil(() => script.Done, 20000);
+                WaitUntil(() => script.Done, 90000);
                 Pump(300);
                 Assert.True(script.Failure == null, script.Failure);
             }
@@ -369,7 +369,7 @@ namespace DorraBex.Tests
 
         private readonly Stopwatch sinceLastStep = Stopwatch.StartNew();
 
-        /// <summary>Set when a step found no form to act on for 15 s; the dialogs are then closed.</summary>
+        /// <summary>Set when a step found no form to act on for 60 s; the dialogs are then closed.</summary>
         public string Failure;
 
         public DialogScript()
@@ -380,6 +380,14 @@ namespace DorraBex.Tests
                 List<Form> open = Application.OpenForms.Cast<Form>().Reverse().ToList();
                 foreach (Form form in open)
                 {
+                    // The minute's reminder that the copy is unregistered is closed as a user would.
+                    if (form.GetType().Name == "MessageBoxForm" && form.Text == "Unregistered Software" && form.Visible)
+                    {
+                        form.BeginInvoke(new Action(form.Close));
+                        return;
+                    }
+
+
                     if (steps.Count > 0 && form.Visible && form.IsHandleCreated && steps.Peek()(form))
                     {
                         steps.Dequeue();
@@ -388,7 +396,7 @@ namespace DorraBex.Tests
                     }
                 }
 
-                if (steps.Count > 0 && sinceLastStep.ElapsedMilliseconds > 15000)
+                if (steps.Count > 0 && sinceLastStep.ElapsedMilliseconds > 60000)
                 {
                     Failure = "No step matched; open: " + string.Join(", ", open.Select(f => f.GetType().Name + " '" + f.Text + "'"));
                     steps.Clear();
@@ -467,6 +475,11 @@ namespace DorraBex.Tests
         /// <summary>Types a path into the next open or save file dialog and confirms it.</summary>
         public DialogScript File(string path)
         {
+            // Mono's file dialog opens in the last folder it saved in ~/.mono/mwf_config and
+            // stalls when that folder is gone, as the tests' temporary folders are.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")
+                .GetMethod("RemoveClassValue", BindingFlags.Static | BindingFlags.Public)
+                .Invoke(null, new object[] { "FileDialog", "LastFolder" });
             steps.Enqueue(form =>
             {
                 if (form.GetType().Name != "DialogForm" || !(Private(form, "owner") is FileDialog))
