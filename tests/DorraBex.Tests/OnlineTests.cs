@@ -87,6 +87,26 @@ namespace DorraBex.Tests
             }
         }
 
+        [Fact]
+        public void OnlineCallsThatFailAnswerWithAMessageInsteadOfThrowing()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            OnlineLoginResponse down = new OnlineApiClient("http://127.0.0.1:" + port + "/").LoginAsync("dj", "secret").Result;
+            Assert.False(down.success);
+            Assert.False(string.IsNullOrWhiteSpace(down.message));
+
+            using (RequestsServer server = new RequestsServer(port, new[] { "dj:secret:Demo Host" }))
+            {
+                OnlineRequestsResponse expired = new OnlineApiClient(server.BaseUrl).GetRequestsAsync("no-such-token").Result;
+                Assert.False(expired.success);
+                Assert.Equal("Your session has expired. Please log in again.", expired.message);
+            }
+        }
+
         private static bool QrShown(Form1 form)
         {
             Form window = (Form)Field(Field(form, "mVideoWindow"), "window");
