@@ -622,12 +622,14 @@ namespace DorraBex
             mFrameCount++;
 
             Image frame = mCDGFile.RGBImage;
+            // The preview gets its own clone rather than sharing the Image given to the main
+            // window. It is taken first: once the main window has the frame, its thread may be
+            // drawing it.
+            Image previewFrame = mPreviewVisible ? (Image)frame.Clone() : null;
             mVideoWindow.ShowCdgFrame(frame);
-            if (mPreviewVisible)
+            if (previewFrame != null)
             {
-                // The preview gets its own clone rather than sharing the Image given to the main
-                // window.
-                mPreviewVideoWindow.ShowCdgFrame((Image)frame.Clone());
+                mPreviewVideoWindow.ShowCdgFrame(previewFrame);
             }
         }
 

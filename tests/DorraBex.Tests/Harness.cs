@@ -110,7 +110,7 @@ namespace DorraBex.Tests
                         done.Set();
                     }
                 });
-                if (!done.Wait(TimeSpan.FromMinutes(2)))
+                if (!done.Wait(TimeSpan.FromSeconds(100)))
                 {
                     uiThreadStuck = true;
                     Assert.Fail("The UI thread did not finish; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f =>
@@ -183,7 +183,7 @@ namespace DorraBex.Tests
             {
                 Assert.True(watch.ElapsedMilliseconds < timeoutMs, "Timed out waiting.");
                 Application.DoEvents();
-                Thread.Sleep(10);
+                Thread.Sleep(25);
             }
         }
 
