@@ -50,12 +50,17 @@ namespace DorraBex
 
         public static string GetDefaultBackupPath()
         {
-            return Path.Combine(GetBackupDirectory(), "karaoke-backup-" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + ".db");
+            return GetTimestampedBackupPath("karaoke-backup-");
         }
 
         public static string GetPreRestoreBackupPath()
         {
-            return Path.Combine(GetBackupDirectory(), "karaoke-pre-restore-" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + ".db");
+            return GetTimestampedBackupPath("karaoke-pre-restore-");
+        }
+
+        private static string GetTimestampedBackupPath(string prefix)
+        {
+            return Path.Combine(GetBackupDirectory(), prefix + DateTime.Now.ToString("yyyyMMdd-HHmmss") + ".db");
         }
 
         /// <summary>

@@ -661,12 +661,19 @@ namespace DorraBex
         }
 
         private DataGridViewRow GetSelectedSingerRow() {
-            if (dgvSingers.CurrentCell != null && dgvSingers.CurrentCell.RowIndex >= 0) {
-                return dgvSingers.Rows[dgvSingers.CurrentCell.RowIndex];
+            return GetSelectedRow(dgvSingers);
+        }
+
+        /// <summary>
+        /// The current cell's row comes before the selection. Null means nothing is selected.
+        /// </summary>
+        private static DataGridViewRow GetSelectedRow(DataGridView grid) {
+            if (grid.CurrentCell != null && grid.CurrentCell.RowIndex >= 0) {
+                return grid.Rows[grid.CurrentCell.RowIndex];
             }
 
-            if (dgvSingers.SelectedRows.Count > 0) {
-                return dgvSingers.SelectedRows[0];
+            if (grid.SelectedRows.Count > 0) {
+                return grid.SelectedRows[0];
             }
 
             return null;
@@ -881,12 +888,7 @@ namespace DorraBex
         }
 
         private DataGridViewRow GetSelectedSongRow() {
-            DataGridViewCell currentCell = DataGridView1.CurrentCell;
-            if (currentCell != null && currentCell.RowIndex >= 0) {
-                return DataGridView1.Rows[currentCell.RowIndex];
-            }
-
-            return DataGridView1.SelectedRows.Count > 0 ? DataGridView1.SelectedRows[0] : null;
+            return GetSelectedRow(DataGridView1);
         }
 
         /// <summary>
@@ -1108,6 +1110,8 @@ namespace DorraBex
             }
         }
 
+        private static readonly string[] SingerSongExportHeaders = { "Artist", "Song", "Disc ID" };
+
         /// <summary>
         /// Artist, song and disc id of each of the singer's songs, in the library's order.
         /// </summary>
@@ -1137,9 +1141,16 @@ namespace DorraBex
         private static void ExportSingerSongsToExcel(string singerName, List<string[]> songs, string path) {
             string sheetName = Regex.Replace(singerName, @"[\[\]:*?/\\]", string.Empty);
             sheetName = sheetName.Length == 0 ? "Songs" : sheetName.Substring(0, Math.Min(31, sheetName.Length));
-            List<Dictionary<string, object>> rows = songs
-                .Select(song => new Dictionary<string, object> { { "Artist", song[0] }, { "Song", song[1] }, { "Disc ID", song[2] } })
-                .ToList();
+            List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
+            foreach (string[] song in songs) {
+                Dictionary<string, object> row = new Dictionary<string, object>();
+                for (int column = 0; column < SingerSongExportHeaders.Length; column++) {
+                    row[SingerSongExportHeaders[column]] = song[column];
+                }
+
+                rows.Add(row);
+            }
+
             MiniExcel.SaveAs(path, rows, true, sheetName, ExcelType.XLSX, null, true);
         }
 
@@ -1172,7 +1183,7 @@ namespace DorraBex
                         top = 80;
                     }
 
-                    string[] cells = i < 0 ? new[] { "Artist", "Song", "Disc ID" } : songs[i];
+                    string[] cells = i < 0 ? SingerSongExportHeaders : songs[i];
                     for (int column = 0; column < columns.Length; column++) {
                         graphics.DrawString(cells[column], i < 0 ? headerFont : rowFont, XBrushes.Black, columns[column], top);
                     }
