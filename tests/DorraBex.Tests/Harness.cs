@@ -4,6 +4,8 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -15,8 +17,8 @@ using Xunit;
 namespace DorraBex.Tests
 {
     /// <summary>
-    /// Each test gets its own per-user data folder (XDG_DATA_HOME under Mono) and runs the real
-    /// main window on an STA thread, started and shown as Main does.
+    /// Each test starts with an empty program data folder and runs the real main window on the
+    /// shared STA thread, started and shown as Main does.
     /// </summary>
     public abstract class UiTest : IDisposable
     {
@@ -197,12 +199,12 @@ namespace DorraBex.Tests
             }
         }
 
-        protected static object Field(object target, string name)
+        internal static object Field(object target, string name)
         {
             return FindField(target.GetType(), name).GetValue(target);
         }
 
-        protected static object Call(object target, string name, params object[] args)
+        internal static object Call(object target, string name, params object[] args)
         {
             Type type = target as Type ?? target.GetType();
             MethodInfo method = null;
@@ -253,7 +255,7 @@ namespace DorraBex.Tests
         }
 
         /// <summary>Raises a control's event as Windows Forms would, through its protected On method.</summary>
-        protected static void Raise(Control control, string onMethod, EventArgs args)
+        internal static void Raise(Control control, string onMethod, EventArgs args)
         {
             Call(control, onMethod, args);
         }
@@ -312,6 +314,16 @@ namespace DorraBex.Tests
         protected static string[] LibraryColumn(Form1 form, int column)
         {
             return form.DataGridView1.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+        protected static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         protected void AddLibrarySong(string discId, string artist, string song, string location)
@@ -387,7 +399,6 @@ namespace DorraBex.Tests
                         return;
                     }
 
-
                     if (steps.Count > 0 && form.Visible && form.IsHandleCreated && steps.Peek()(form))
                     {
                         steps.Dequeue();
@@ -430,8 +441,11 @@ namespace DorraBex.Tests
             return this;
         }
 
-        /// <summary>Records the next message box's text and closes it with its default button.</summary>
-        public DialogScript Message()
+        /// <summary>
+        /// Records the next message box's text and presses its button with the given text, or
+        /// closes it when none is given.
+        /// </summary>
+        public DialogScript Message(string button = null)
         {
             steps.Enqueue(form =>
             {
@@ -440,26 +454,11 @@ namespace DorraBex.Tests
                     return false;
                 }
 
-                Messages.Add((string)Private(form, "msgbox_text"));
-                form.BeginInvoke(new Action(form.Close));
-                return true;
-            });
-            return this;
-        }
-
-        /// <summary>Records the next message box's text and presses its button with the given text.</summary>
-        public DialogScript Message(string button)
-        {
-            steps.Enqueue(form =>
-            {
-                if (form.GetType().Name != "MessageBoxForm")
-                {
-                    return false;
-                }
-
-                Messages.Add((string)Private(form, "msgbox_text"));
-                Button target = form.Controls.OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button);
-                form.BeginInvoke(new Action(target.PerformClick));
+                Messages.Add((string)UiTest.Field(form, "msgbox_text"));
+                Action answer = button == null
+                    ? (Action)form.Close
+                    : form.Controls.OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button).PerformClick;
+                form.BeginInvoke(answer);
                 return true;
             });
             return this;
@@ -469,7 +468,7 @@ namespace DorraBex.Tests
         public DialogScript Click<T>(string buttonField) where T : Form
         {
             // OnClick, since PerformClick does nothing for a button on a tab page not shown.
-            return On<T>(form => typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Private(form, buttonField), new object[] { EventArgs.Empty }));
+            return On<T>(form => UiTest.Raise((Button)UiTest.Field(form, buttonField), "OnClick", EventArgs.Empty));
         }
 
         /// <summary>Types a path into the next open or save file dialog and confirms it.</summary>
@@ -482,34 +481,20 @@ namespace DorraBex.Tests
                 .Invoke(null, new object[] { "FileDialog", "LastFolder" });
             steps.Enqueue(form =>
             {
-                if (form.GetType().Name != "DialogForm" || !(Private(form, "owner") is FileDialog))
+                if (form.GetType().Name != "DialogForm" || !(UiTest.Field(form, "owner") is FileDialog))
                 {
                     return false;
                 }
 
-                object dialog = Private(form, "owner");
+                object dialog = UiTest.Field(form, "owner");
                 form.BeginInvoke(new Action(() =>
                 {
-                    ((ComboBox)Private(dialog, "fileNameComboBox")).Text = path;
-                    ((Button)Private(dialog, "openSaveButton")).PerformClick();
+                    ((ComboBox)UiTest.Field(dialog, "fileNameComboBox")).Text = path;
+                    ((Button)UiTest.Field(dialog, "openSaveButton")).PerformClick();
                 }));
                 return true;
             });
             return this;
-        }
-
-        private static object Private(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field.GetValue(target);
-                }
-            }
-
-            return null;
         }
 
         public void Dispose()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using RequestsService;
 using Xunit;
@@ -15,10 +14,7 @@ namespace DorraBex.Tests
         [Fact]
         public void LoginSyncRequestsAndLogoutThroughTheRequestService()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
 
             using (RequestsServer server = new RequestsServer(port, new[] { "dj:secret:Demo Host" }))
             {
@@ -90,10 +86,7 @@ namespace DorraBex.Tests
         [Fact]
         public void OnlineCallsThatFailAnswerWithAMessageInsteadOfThrowing()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
 
             OnlineLoginResponse down = new OnlineApiClient("http://127.0.0.1:" + port + "/").LoginAsync("dj", "secret").Result;
             Assert.False(down.success);
