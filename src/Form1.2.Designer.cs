@@ -913,8 +913,8 @@ namespace DorraBex
             this.dgvSongQueue.AllowUserToDeleteRows = false;
             this.dgvSongQueue.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dgvSongQueue.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.queueSong,
             this.queueArtist,
+            this.queueSong,
             this.queueLocation,
             this.queueSinger});
             this.dgvSongQueue.ContextMenuStrip = this.mSongQueueContextMenu;

@@ -81,6 +81,8 @@ namespace DorraBex.Tests
             AddLibrarySong("", "B", "Song B", Path.Combine(Files, "B.mp4"));
             AddLibrarySong("", "C", "Song C", clip);
 
+            Func<Form1, string, string[]> underHeading = (form, heading) =>
+                QueueColumn(form, form.dgvSongQueue.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == heading).Index);
             WithMainWindow(form =>
             {
                 for (int row = 0; row < 3; row++)
@@ -88,7 +90,8 @@ namespace DorraBex.Tests
                     Raise(form.DataGridView1, "OnCellDoubleClick", new DataGridViewCellEventArgs(1, row));
                 }
 
-                Assert.Equal(new[] { "Song A", "Song B", "Song C" }, QueueColumn(form, 1));
+                Assert.Equal(new[] { "Song A", "Song B", "Song C" }, underHeading(form, "Song"));
+                Assert.Equal(new[] { "A", "B", "C" }, underHeading(form, "Artist"));
                 form.dgvSongQueue.CurrentCell = form.dgvSongQueue.Rows[2].Cells[0];
                 form.btnQueueMoveUp.PerformClick();
                 form.dgvSongQueue.CurrentCell = form.dgvSongQueue.Rows[0].Cells[0];
@@ -109,7 +112,8 @@ namespace DorraBex.Tests
 
             WithMainWindow(form =>
             {
-                Assert.Equal(new[] { "Song C", "Song B" }, QueueColumn(form, 1));
+                Assert.Equal(new[] { "Song C", "Song B" }, underHeading(form, "Song"));
+                Assert.Equal(new[] { "C", "B" }, underHeading(form, "Artist"));
                 Assert.Equal(new[] { string.Empty, "Dana" }, QueueColumn(form, 3));
                 form.btnQueueStartSkip.PerformClick();
                 WaitUntil(() => ((VideoWindow)Field(form, "mVideoWindow")).IsPlaying);
