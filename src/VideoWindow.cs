@@ -6,8 +6,11 @@ using System.Windows.Forms;
 namespace DorraBex
 {
     /// <summary>
-    /// Runs the form on its own STA thread with its own message loop. Every member marshals to that
-    /// thread through InvokeSync or InvokeAsync.
+    /// On Windows, runs the form on its own STA thread with its own message loop. Every member
+    /// marshals to that thread through InvokeSync or InvokeAsync. Under Mono the form is built and
+    /// shown on the creating thread and served by its message loop instead: Mono's Windows Forms
+    /// (one X connection, expose lists shared between threads) and libgdiplus are not safe for
+    /// windows on several UI threads, and crash.
     /// </summary>
     public sealed class VideoWindow
     {
@@ -33,6 +36,12 @@ namespace DorraBex
             this.title = title;
             this.clientSize = clientSize;
             this.allowFullScreen = allowFullScreen;
+
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                CreateWindow().Show();
+                return;
+            }
 
             windowThread = new Thread(RunWindowThread);
             // A background thread does not keep the process alive if Close never ends the loop.
@@ -244,7 +253,7 @@ namespace DorraBex
 
             // Waits up to 1.5 s for the message loop to exit, and if it has not, queues another
             // Close through the form.
-            if (!windowThread.Join(1500))
+            if (windowThread != null && !windowThread.Join(1500))
             {
                 InvokeAsync(w => w.BeginInvoke(new Action(w.Close)));
             }
@@ -255,21 +264,7 @@ namespace DorraBex
             try
             {
                 Application.EnableVisualStyles();
-
-                var form = new VideoWindowForm(title, clientSize, allowFullScreen);
-                form.AllowClose = allowClose;
-                // The events are re-raised with this wrapper as sender but on the window thread,
-                // so handlers that touch the main UI must marshal themselves.
-                form.MediaOpened += (s, e) => MediaOpened?.Invoke(this, EventArgs.Empty);
-                form.PlaybackEnded += (s, e) => PlaybackEnded?.Invoke(this, EventArgs.Empty);
-
-                window = form;
-                // Reading Handle forces handle creation before Application.Run. Without it,
-                // GetWindow would return null and Invoke would fail until the form was shown.
-                var handle = form.Handle;
-                windowReady.Set();
-
-                Application.Run(form);
+                Application.Run(CreateWindow());
             }
             finally
             {
@@ -277,6 +272,23 @@ namespace DorraBex
                 // hang. window stays null and every call returns its default.
                 windowReady.Set();
             }
+        }
+
+        private VideoWindowForm CreateWindow()
+        {
+            var form = new VideoWindowForm(title, clientSize, allowFullScreen);
+            form.AllowClose = allowClose;
+            // The events are re-raised with this wrapper as sender but on the window thread,
+            // so handlers that touch the main UI must marshal themselves.
+            form.MediaOpened += (s, e) => MediaOpened?.Invoke(this, EventArgs.Empty);
+            form.PlaybackEnded += (s, e) => PlaybackEnded?.Invoke(this, EventArgs.Empty);
+
+            window = form;
+            // Reading Handle forces handle creation before Application.Run or Show. Without it,
+            // GetWindow would return null and Invoke would fail until the form was shown.
+            var handle = form.Handle;
+            windowReady.Set();
+            return form;
         }
 
         /// <summary>

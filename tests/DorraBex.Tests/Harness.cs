@@ -27,13 +27,10 @@ namespace DorraBex.Tests
 
         /// <summary>
         /// The per-user data folder (XDG_DATA_HOME under Mono) is set once, before anything draws:
-        /// fontconfig reads it and aborts Mono if it changes under it. Mono's X input method
-        /// support crashes libX11 when a window thread ends, and the program's video windows each
-        /// run on their own thread, so it is turned off.
+        /// fontconfig reads it and aborts Mono if it changes under it.
         /// </summary>
         static UiTest()
         {
-            Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataRoot);
         }
 
@@ -126,12 +123,7 @@ namespace DorraBex.Tests
             }
         }
 
-        /// <summary>
-        /// Makes the database with the program's own schema, with the idle animation and the
-        /// queue ticker off: libgdiplus draws text through pango, which is not safe to use from
-        /// several threads at once, and those two repaint 30 times a second on the video windows'
-        /// threads.
-        /// </summary>
+        /// <summary>Makes the database with the program's own schema.</summary>
         protected void EnsureDatabase()
         {
             if (File.Exists(DatabasePath))
@@ -146,8 +138,6 @@ namespace DorraBex.Tests
                 connection.Open();
                 Call(typeof(Form1), "CreateDatabaseSchema", connection);
             }
-
-            Scalar("INSERT INTO app_settings(setting_key, setting_value) VALUES('IdleOverlayEnabled', '0'), ('QueueTickerEnabled', '0')");
         }
 
         /// <summary>

@@ -55,8 +55,9 @@ namespace DorraBex.Tests
                 Assert.InRange(elapsed, 1150, 1600);
 
                 form.tsbStop.PerformClick();
-                WaitUntil(() => form.btnQueueStartSkip.Text == "Start");
-                Assert.Equal(Color.Empty, MainVideoPixel(form, 62, 65));
+                // The render loop's last frame can land after the first clear; the program's
+                // second stop, posted by the render task, clears it.
+                WaitUntil(() => form.btnQueueStartSkip.Text == "Start" && MainVideoPixel(form, 62, 65) == Color.Empty);
             });
         }
 
