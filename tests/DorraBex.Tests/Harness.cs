@@ -27,11 +27,13 @@ namespace DorraBex.Tests
 
         /// <summary>
         /// The per-user data folder (XDG_DATA_HOME under Mono) is set once, before anything draws:
-        /// fontconfig reads it and aborts Mono if it changes under it.
+        /// fontconfig reads it and aborts Mono if it changes under it. The UI thread starts only
+        /// after that, so no thread reads the environment while it changes.
         /// </summary>
         static UiTest()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataRoot);
+            UiThread = StartUiThread();
         }
 
         protected UiTest()
@@ -63,7 +65,7 @@ namespace DorraBex.Tests
         }
 
         private static readonly System.Collections.Concurrent.BlockingCollection<Action> UiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
-        private static readonly Thread UiThread = StartUiThread();
+        private static readonly Thread UiThread;
 
         /// <summary>
         /// All tests share one STA thread, as the program has one main thread: Mono's WinForms
