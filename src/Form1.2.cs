@@ -447,8 +447,9 @@ namespace DorraBex
         private void LoadSavedQueue()
         {
             // SaveCurrentQueue returns while this flag is set, so a half-loaded grid is never
-            // written back over the stored queue. The finally block clears it even if the read
-            // fails. In that case the grid keeps whatever rows were added.
+            // written back over the stored queue. It is cleared only once the whole queue was read.
+            // If the read fails, the grid keeps whatever rows were added and the flag stays set,
+            // so the stored queue is kept until a later load succeeds.
             mLoadingQueue = true;
             try
             {
@@ -469,13 +470,12 @@ namespace DorraBex
                         }
                     }
                 }
-            }
-            catch
-            {
-            }
-            finally
-            {
+
                 mLoadingQueue = false;
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show("The saved song queue could not be loaded. Changes to the queue will not be saved until it is.\r\n\r\n" + exception.Message);
             }
 
             if (dgvSongQueue.Rows.Count > 0)

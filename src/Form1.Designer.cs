@@ -686,15 +686,16 @@ namespace DorraBex
                 mCurrentPlaybackArtistName = string.Empty;
                 mCurrentPlaybackSingerName = string.Empty;
                 await StopPlaybackWithFadeAsync();
-                mPlayInProgress = false;
-                UpdateNowPlayingInfo();
-                UpdateQueueButtons();
             }
-            catch
+            catch (Exception exception)
             {
+                MessageBox.Show("Stop failed.\r\n\r\n" + exception.Message);
             }
             finally
             {
+                mPlayInProgress = false;
+                UpdateNowPlayingInfo();
+                UpdateQueueButtons();
                 mFadeStopInProgress = false;
             }
         }

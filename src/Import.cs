@@ -109,8 +109,9 @@ namespace DorraBex
                             // Counts " - " separators, not pieces. "SC1234 - Artist - Title.cdg"
                             // splits into three pieces, so titleParts is 2: disc id "SC1234",
                             // artist "Artist", song "Title". "Artist - Title.mp4" gives 1: artist
-                            // "Artist", song "Title". Only the last piece carries the extension,
-                            // so the song is taken from the name without it.
+                            // "Artist", song "Title". "SC1234 - Artist - Title - Live.cdg" gives 3: the
+                            // song keeps the last two pieces, "Title - Live". Only the last piece
+                            // carries the extension, so the song is taken from the name without it.
                             int titleParts = rgFile.Name.Split(new string[] { " - " }, StringSplitOptions.None).Length - 1;
                             sqlParamSong.Value = rgFile.Name;
 
@@ -130,7 +131,7 @@ namespace DorraBex
                             {
                                 sqlParamDiscid.Value = rgFile.Name.Split(new string[] { " - " }, StringSplitOptions.None)[0];
                                 sqlParamArtist.Value = rgFile.Name.Split(new string[] { " - " }, StringSplitOptions.None)[1];
-                                sqlParamSong.Value = Path.GetFileNameWithoutExtension(rgFile.Name).Split(new string[] { " - " }, StringSplitOptions.None)[2];
+                                sqlParamSong.Value = Path.GetFileNameWithoutExtension(rgFile.Name).Split(new string[] { " - " }, 3, StringSplitOptions.None)[2];
                             }
                             else
                             {

@@ -38,9 +38,9 @@ namespace DorraBex
                 return;
             }
 
-            // The URL comparison ignores case, so a URL that differs only in letter case keeps the
-            // existing bitmap.
-            bool changed = !String.Equals(this.requestUrl, requestUrl, StringComparison.OrdinalIgnoreCase);
+            // The URL comparison is case-sensitive, since a path or token that differs only in
+            // letter case is another URL and needs a new bitmap.
+            bool changed = !String.Equals(this.requestUrl, requestUrl, StringComparison.Ordinal);
             this.requestUrl = requestUrl;
             this.hostName = hostName;
             statusText = String.IsNullOrWhiteSpace(hostName) ? "Scan to request" : hostName;
