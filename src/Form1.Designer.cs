@@ -1,736 +1,1146 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace DorraBex
 {
-    public partial class Form1 : Form
+    public partial class Form1 : System.Windows.Forms.Form
     {
-        private void ApplyGridLayout(
-            Color gridBack,
-            Color panelBack,
-            Color panelBackAlt,
-            Color fieldBack,
-            Color borderColor,
-            Color textColor,
-            Color mutedText,
-            Color accent)
+        private void InitializeComponent()
         {
-            splitContainerSongs.BackColor = borderColor;
-            splitContainerSongs.Panel1.BackColor = panelBack;
-            splitContainerSongs.Panel2.BackColor = panelBack;
-            splitContainerSongs.SplitterWidth = 6;
-            splitContainerLibrary.BackColor = borderColor;
-            splitContainerLibrary.Panel1.BackColor = panelBack;
-            splitContainerLibrary.Panel2.BackColor = panelBack;
-            splitContainerLibrary.SplitterWidth = 6;
-
-            librarySearchPanel.BackColor = panelBack;
-            singersHeader.BackColor = panelBack;
-            StyleTextBox(SearchBox, fieldBack, borderColor, textColor);
-            SearchBox.Dock = DockStyle.Fill;
-            SearchBox.Font = new Font("Segoe UI", 10F);
-            SearchBox.Margin = new Padding(8, 9, 8, 9);
-            StyleButton(SearchButton, accent, Color.White, accent);
-            SearchButton.Dock = DockStyle.Fill;
-            SearchButton.Margin = new Padding(0, 8, 8, 8);
-            chkShowAllSingers.Appearance = Appearance.Button;
-            chkShowAllSingers.AutoSize = false;
-            chkShowAllSingers.Dock = DockStyle.Fill;
-            chkShowAllSingers.FlatAppearance.BorderColor = borderColor;
-            chkShowAllSingers.FlatAppearance.CheckedBackColor = accent;
-            chkShowAllSingers.FlatAppearance.MouseDownBackColor = ControlPaint.Dark(accent, 0.12F);
-            chkShowAllSingers.FlatAppearance.MouseOverBackColor = ControlPaint.Light(accent, 0.12F);
-            chkShowAllSingers.FlatStyle = FlatStyle.Flat;
-            chkShowAllSingers.Font = new Font("Segoe UI Semibold", 8.5F, FontStyle.Bold);
-            chkShowAllSingers.ForeColor = chkShowAllSingers.Checked ? Color.White : textColor;
-            chkShowAllSingers.Margin = new Padding(0, 5, 6, 5);
-            chkShowAllSingers.TextAlign = ContentAlignment.MiddleCenter;
-            UpdateSingerViewToggleText();
-
-            dgvSingers.AllowUserToAddRows = false;
-            dgvSingers.AllowUserToDeleteRows = false;
-            dgvSingers.MultiSelect = false;
-            dgvSingers.Name = "dgvSingers";
-            dgvSingers.ReadOnly = true;
-            dgvSingers.RowHeadersVisible = false;
-            dgvSingers.ScrollBars = ScrollBars.Vertical;
-            dgvSingers.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            dgvSingers.ShowCellToolTips = false;
-
-            mSongLibraryLabel.BackColor = panelBack;
-            mSongLibraryLabel.Dock = DockStyle.Top;
-            mSongLibraryLabel.Font = new Font("Segoe UI Semibold", 9.5F, FontStyle.Bold);
-            mSongLibraryLabel.ForeColor = textColor;
-            mSongLibraryLabel.Height = 30;
-            mSongLibraryLabel.Padding = new Padding(8, 0, 0, 0);
-            mSongLibraryLabel.TextAlign = ContentAlignment.MiddleLeft;
-            UpdateSongLibraryTitle();
-            lblSongQueue.BackColor = panelBack;
-            lblSongQueue.Font = new Font("Segoe UI Semibold", 9.5F, FontStyle.Bold);
-            lblSongQueue.ForeColor = textColor;
-            lblSongQueue.Height = 30;
-            lblSongQueue.Padding = new Padding(8, 0, 0, 0);
-            lblSongQueue.TextAlign = ContentAlignment.MiddleLeft;
-
-            StyleGrid(DataGridView1, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
-            StyleGrid(dgvSongQueue, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
-            StyleGrid(dgvSingers, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
-
-            id.Visible = false;
-            location.Visible = false;
-            song.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            song.HeaderText = "Song";
-            song.FillWeight = 100F;
-            queueLocation.Visible = false;
-            queueSinger.HeaderText = "Singer";
-            queueSinger.Name = "queueSinger";
-            queueSinger.ReadOnly = true;
-            queueSong.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            queueSong.HeaderText = "Song";
-            queueSong.FillWeight = 70F;
-            queueSinger.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            queueSinger.FillWeight = 30F;
-
-            if (splitContainerSongs.Width > 0)
-            {
-                splitContainerSongs.SplitterDistance = Math.Max(420, (int)(splitContainerSongs.Width * 0.62));
-            }
-
-            if (splitContainerLibrary.Width > 0)
-            {
-                splitContainerLibrary.SplitterDistance = Math.Min(220, Math.Max(160, (int)(splitContainerLibrary.Width * 0.28)));
-            }
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
+            this.mRootLayout = new System.Windows.Forms.TableLayoutPanel();
+            this.mMainMenu = new System.Windows.Forms.MenuStrip();
+            this.mFileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mFileOpenMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mFileImportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mFileSettingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mFileSeparator = new System.Windows.Forms.ToolStripSeparator();
+            this.mFileExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mHelpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mHelpDocumentationMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mHelpAboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mLicenseStatusLabel = new System.Windows.Forms.ToolStripLabel();
+            this.Panel1 = new System.Windows.Forms.Panel();
+            this.headerLayout = new System.Windows.Forms.TableLayoutPanel();
+            this.nowPlayingRow = new System.Windows.Forms.TableLayoutPanel();
+            this.lblCurrentSinger = new System.Windows.Forms.Label();
+            this.lblCurrentArtist = new System.Windows.Forms.Label();
+            this.seekRow = new System.Windows.Forms.TableLayoutPanel();
+            this.trbTrackPosition = new System.Windows.Forms.TrackBar();
+            this.lblTrackTime = new System.Windows.Forms.Label();
+            this.transportRow = new System.Windows.Forms.TableLayoutPanel();
+            this.transportPanel = new System.Windows.Forms.FlowLayoutPanel();
+            this.ToolStrip1 = new System.Windows.Forms.ToolStrip();
+            this.tsbPlay = new System.Windows.Forms.ToolStripButton();
+            this.tsbStop = new System.Windows.Forms.ToolStripButton();
+            this.tsbPause = new System.Windows.Forms.ToolStripButton();
+            this.Label2 = new System.Windows.Forms.Label();
+            this.nudKey = new System.Windows.Forms.NumericUpDown();
+            this.Label3 = new System.Windows.Forms.Label();
+            this.nudtempo = new System.Windows.Forms.NumericUpDown();
+            this.chkAutoPlay = new System.Windows.Forms.CheckBox();
+            this.btnHistory = new System.Windows.Forms.Button();
+            this.btnOnlineRequests = new System.Windows.Forms.Button();
+            this.lblOnlineRequestsBadge = new System.Windows.Forms.Label();
+            this.btnTogglePreview = new System.Windows.Forms.Button();
+            this.tbFileName = new System.Windows.Forms.TextBox();
+            this.btBrowse = new System.Windows.Forms.Button();
+            this.dbImport = new System.Windows.Forms.Button();
+            this.lblCurrentSong = new System.Windows.Forms.Label();
+            this.Panel2 = new System.Windows.Forms.Panel();
+            this.splitContainerSongs = new System.Windows.Forms.SplitContainer();
+            this.splitContainerLibrary = new System.Windows.Forms.SplitContainer();
+            this.dgvSingers = new System.Windows.Forms.DataGridView();
+            this.singerId = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.singerName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.singerHidden = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.mSingerContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.mHideSingerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mShowSingerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mSingerSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.mExportSingersExcelMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mExportSingersPdfMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.kamikazeFromSingerListToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.kamikazeFromFullLibraryToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.singersHeader = new System.Windows.Forms.TableLayoutPanel();
+            this.chkShowAllSingers = new System.Windows.Forms.CheckBox();
+            this.DataGridView1 = new System.Windows.Forms.DataGridView();
+            this.id = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.artist = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.song = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.discid = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.location = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.mSongLibraryContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.mEditSongMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mSongLibrarySeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.mAddSongToSingerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mRemoveSongFromSingerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mSongLibraryLabel = new System.Windows.Forms.Label();
+            this.librarySearchPanel = new System.Windows.Forms.TableLayoutPanel();
+            this.SearchBox = new System.Windows.Forms.TextBox();
+            this.SearchButton = new System.Windows.Forms.Button();
+            this.dgvSongQueue = new System.Windows.Forms.DataGridView();
+            this.queueSong = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.queueArtist = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.queueLocation = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.queueSinger = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.mSongQueueContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.mEditQueueSingerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.PanelQueueButtons = new System.Windows.Forms.Panel();
+            this.queueButtonLayout = new System.Windows.Forms.TableLayoutPanel();
+            this.btnQueueStartSkip = new System.Windows.Forms.Button();
+            this.btnQueueMoveUp = new System.Windows.Forms.Button();
+            this.btnQueueMoveDown = new System.Windows.Forms.Button();
+            this.btnQueueRemove = new System.Windows.Forms.Button();
+            this.lblSongQueue = new System.Windows.Forms.Label();
+            this.mLocateSongMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mSongLibrarySeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.mRemoveSongFromDatabaseMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.OpenFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.Timer1 = new System.Windows.Forms.Timer(this.components);
+            this.checkForUpdatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mRootLayout.SuspendLayout();
+            this.mMainMenu.SuspendLayout();
+            this.Panel1.SuspendLayout();
+            this.headerLayout.SuspendLayout();
+            this.nowPlayingRow.SuspendLayout();
+            this.seekRow.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.trbTrackPosition)).BeginInit();
+            this.transportRow.SuspendLayout();
+            this.transportPanel.SuspendLayout();
+            this.ToolStrip1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.nudKey)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudtempo)).BeginInit();
+            this.Panel2.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerSongs)).BeginInit();
+            this.splitContainerSongs.Panel1.SuspendLayout();
+            this.splitContainerSongs.Panel2.SuspendLayout();
+            this.splitContainerSongs.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerLibrary)).BeginInit();
+            this.splitContainerLibrary.Panel1.SuspendLayout();
+            this.splitContainerLibrary.Panel2.SuspendLayout();
+            this.splitContainerLibrary.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSingers)).BeginInit();
+            this.mSingerContextMenu.SuspendLayout();
+            this.singersHeader.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.DataGridView1)).BeginInit();
+            this.mSongLibraryContextMenu.SuspendLayout();
+            this.librarySearchPanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSongQueue)).BeginInit();
+            this.mSongQueueContextMenu.SuspendLayout();
+            this.PanelQueueButtons.SuspendLayout();
+            this.queueButtonLayout.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // mRootLayout
+            // 
+            this.mRootLayout.ColumnCount = 1;
+            this.mRootLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.mRootLayout.Controls.Add(this.mMainMenu, 0, 0);
+            this.mRootLayout.Controls.Add(this.Panel1, 0, 1);
+            this.mRootLayout.Controls.Add(this.Panel2, 0, 2);
+            this.mRootLayout.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.mRootLayout.Location = new System.Drawing.Point(0, 0);
+            this.mRootLayout.Margin = new System.Windows.Forms.Padding(0);
+            this.mRootLayout.Name = "mRootLayout";
+            this.mRootLayout.RowCount = 3;
+            this.mRootLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 24F));
+            this.mRootLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 150F));
+            this.mRootLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.mRootLayout.Size = new System.Drawing.Size(960, 541);
+            this.mRootLayout.TabIndex = 0;
+            // 
+            // mMainMenu
+            // 
+            this.mMainMenu.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.mMainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mFileMenuItem,
+            this.mHelpMenuItem,
+            this.mLicenseStatusLabel});
+            this.mMainMenu.Location = new System.Drawing.Point(0, 0);
+            this.mMainMenu.Name = "mMainMenu";
+            this.mMainMenu.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
+            this.mMainMenu.Size = new System.Drawing.Size(960, 24);
+            this.mMainMenu.TabIndex = 0;
+            this.mMainMenu.Text = "mainMenu";
+            // 
+            // mFileMenuItem
+            // 
+            this.mFileMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mFileOpenMenuItem,
+            this.mFileImportMenuItem,
+            this.mFileSettingsMenuItem,
+            this.mFileSeparator,
+            this.mFileExitMenuItem});
+            this.mFileMenuItem.Name = "mFileMenuItem";
+            this.mFileMenuItem.Size = new System.Drawing.Size(37, 20);
+            this.mFileMenuItem.Text = "File";
+            // 
+            // mFileOpenMenuItem
+            // 
+            this.mFileOpenMenuItem.Name = "mFileOpenMenuItem";
+            this.mFileOpenMenuItem.Size = new System.Drawing.Size(116, 22);
+            this.mFileOpenMenuItem.Text = "Open";
+            // 
+            // mFileImportMenuItem
+            // 
+            this.mFileImportMenuItem.Name = "mFileImportMenuItem";
+            this.mFileImportMenuItem.Size = new System.Drawing.Size(116, 22);
+            this.mFileImportMenuItem.Text = "Import";
+            // 
+            // mFileSettingsMenuItem
+            // 
+            this.mFileSettingsMenuItem.Name = "mFileSettingsMenuItem";
+            this.mFileSettingsMenuItem.Size = new System.Drawing.Size(116, 22);
+            this.mFileSettingsMenuItem.Text = "Settings";
+            // 
+            // mFileSeparator
+            // 
+            this.mFileSeparator.Name = "mFileSeparator";
+            this.mFileSeparator.Size = new System.Drawing.Size(113, 6);
+            // 
+            // mFileExitMenuItem
+            // 
+            this.mFileExitMenuItem.Name = "mFileExitMenuItem";
+            this.mFileExitMenuItem.Size = new System.Drawing.Size(116, 22);
+            this.mFileExitMenuItem.Text = "Exit";
+            // 
+            // mHelpMenuItem
+            // 
+            this.mHelpMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mHelpDocumentationMenuItem,
+            this.checkForUpdatesToolStripMenuItem,
+            this.mHelpAboutMenuItem});
+            this.mHelpMenuItem.Name = "mHelpMenuItem";
+            this.mHelpMenuItem.Size = new System.Drawing.Size(44, 20);
+            this.mHelpMenuItem.Text = "Help";
+            // 
+            // mHelpDocumentationMenuItem
+            // 
+            this.mHelpDocumentationMenuItem.Name = "mHelpDocumentationMenuItem";
+            this.mHelpDocumentationMenuItem.Size = new System.Drawing.Size(157, 22);
+            this.mHelpDocumentationMenuItem.Text = "Documentation";
+            // 
+            // mHelpAboutMenuItem
+            // 
+            this.mHelpAboutMenuItem.Name = "mHelpAboutMenuItem";
+            this.mHelpAboutMenuItem.Size = new System.Drawing.Size(157, 22);
+            this.mHelpAboutMenuItem.Text = "About";
+            // 
+            // mLicenseStatusLabel
+            // 
+            this.mLicenseStatusLabel.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
+            this.mLicenseStatusLabel.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold);
+            this.mLicenseStatusLabel.ForeColor = System.Drawing.Color.Firebrick;
+            this.mLicenseStatusLabel.Name = "mLicenseStatusLabel";
+            this.mLicenseStatusLabel.Size = new System.Drawing.Size(81, 17);
+            this.mLicenseStatusLabel.Text = "Unregistered";
+            // 
+            // Panel1
+            // 
+            this.Panel1.Controls.Add(this.headerLayout);
+            this.Panel1.Controls.Add(this.tbFileName);
+            this.Panel1.Controls.Add(this.btBrowse);
+            this.Panel1.Controls.Add(this.dbImport);
+            this.Panel1.Controls.Add(this.lblCurrentSong);
+            this.Panel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Panel1.Location = new System.Drawing.Point(0, 24);
+            this.Panel1.Margin = new System.Windows.Forms.Padding(0);
+            this.Panel1.Name = "Panel1";
+            this.Panel1.Padding = new System.Windows.Forms.Padding(14, 12, 14, 12);
+            this.Panel1.Size = new System.Drawing.Size(960, 150);
+            this.Panel1.TabIndex = 1;
+            // 
+            // headerLayout
+            // 
+            this.headerLayout.ColumnCount = 1;
+            this.headerLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.headerLayout.Controls.Add(this.nowPlayingRow, 0, 0);
+            this.headerLayout.Controls.Add(this.seekRow, 0, 1);
+            this.headerLayout.Controls.Add(this.transportRow, 0, 2);
+            this.headerLayout.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.headerLayout.Location = new System.Drawing.Point(14, 12);
+            this.headerLayout.Margin = new System.Windows.Forms.Padding(0);
+            this.headerLayout.Name = "headerLayout";
+            this.headerLayout.RowCount = 3;
+            this.headerLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 48F));
+            this.headerLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 32F));
+            this.headerLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.headerLayout.Size = new System.Drawing.Size(932, 126);
+            this.headerLayout.TabIndex = 0;
+            // 
+            // nowPlayingRow
+            // 
+            this.nowPlayingRow.ColumnCount = 1;
+            this.nowPlayingRow.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.nowPlayingRow.Controls.Add(this.lblCurrentSinger, 0, 0);
+            this.nowPlayingRow.Controls.Add(this.lblCurrentArtist, 0, 1);
+            this.nowPlayingRow.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.nowPlayingRow.Location = new System.Drawing.Point(0, 0);
+            this.nowPlayingRow.Margin = new System.Windows.Forms.Padding(0);
+            this.nowPlayingRow.Name = "nowPlayingRow";
+            this.nowPlayingRow.RowCount = 2;
+            this.nowPlayingRow.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 18F));
+            this.nowPlayingRow.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.nowPlayingRow.Size = new System.Drawing.Size(932, 48);
+            this.nowPlayingRow.TabIndex = 0;
+            // 
+            // lblCurrentSinger
+            // 
+            this.lblCurrentSinger.AutoEllipsis = true;
+            this.lblCurrentSinger.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblCurrentSinger.Location = new System.Drawing.Point(0, 0);
+            this.lblCurrentSinger.Margin = new System.Windows.Forms.Padding(0);
+            this.lblCurrentSinger.Name = "lblCurrentSinger";
+            this.lblCurrentSinger.Size = new System.Drawing.Size(932, 18);
+            this.lblCurrentSinger.TabIndex = 0;
+            this.lblCurrentSinger.Text = "Currently Playing";
+            this.lblCurrentSinger.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // lblCurrentArtist
+            // 
+            this.lblCurrentArtist.AutoEllipsis = true;
+            this.lblCurrentArtist.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblCurrentArtist.Font = new System.Drawing.Font("Segoe UI Semibold", 10F, System.Drawing.FontStyle.Bold);
+            this.lblCurrentArtist.Location = new System.Drawing.Point(0, 18);
+            this.lblCurrentArtist.Margin = new System.Windows.Forms.Padding(0);
+            this.lblCurrentArtist.Name = "lblCurrentArtist";
+            this.lblCurrentArtist.Size = new System.Drawing.Size(932, 30);
+            this.lblCurrentArtist.TabIndex = 1;
+            this.lblCurrentArtist.Text = "No Singer - Unknown Artist - No Song Selected";
+            this.lblCurrentArtist.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // seekRow
+            // 
+            this.seekRow.ColumnCount = 3;
+            this.seekRow.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 62F));
+            this.seekRow.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 138F));
+            this.seekRow.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 38F));
+            this.seekRow.Controls.Add(this.trbTrackPosition, 0, 0);
+            this.seekRow.Controls.Add(this.lblTrackTime, 1, 0);
+            this.seekRow.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.seekRow.Location = new System.Drawing.Point(0, 48);
+            this.seekRow.Margin = new System.Windows.Forms.Padding(0);
+            this.seekRow.Name = "seekRow";
+            this.seekRow.RowCount = 1;
+            this.seekRow.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.seekRow.Size = new System.Drawing.Size(932, 32);
+            this.seekRow.TabIndex = 1;
+            // 
+            // trbTrackPosition
+            // 
+            this.trbTrackPosition.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.trbTrackPosition.Enabled = false;
+            this.trbTrackPosition.LargeChange = 10;
+            this.trbTrackPosition.Location = new System.Drawing.Point(0, 6);
+            this.trbTrackPosition.Margin = new System.Windows.Forms.Padding(0, 6, 10, 0);
+            this.trbTrackPosition.Maximum = 1;
+            this.trbTrackPosition.Name = "trbTrackPosition";
+            this.trbTrackPosition.Size = new System.Drawing.Size(482, 26);
+            this.trbTrackPosition.TabIndex = 0;
+            this.trbTrackPosition.TickStyle = System.Windows.Forms.TickStyle.None;
+            // 
+            // lblTrackTime
+            // 
+            this.lblTrackTime.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblTrackTime.Font = new System.Drawing.Font("Segoe UI Semibold", 9F, System.Drawing.FontStyle.Bold);
+            this.lblTrackTime.Location = new System.Drawing.Point(492, 0);
+            this.lblTrackTime.Margin = new System.Windows.Forms.Padding(0);
+            this.lblTrackTime.Name = "lblTrackTime";
+            this.lblTrackTime.Size = new System.Drawing.Size(138, 32);
+            this.lblTrackTime.TabIndex = 1;
+            this.lblTrackTime.Text = "00:00 / 00:00";
+            this.lblTrackTime.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // transportRow
+            // 
+            this.transportRow.ColumnCount = 1;
+            this.transportRow.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.transportRow.Controls.Add(this.transportPanel, 0, 0);
+            this.transportRow.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.transportRow.Location = new System.Drawing.Point(0, 80);
+            this.transportRow.Margin = new System.Windows.Forms.Padding(0);
+            this.transportRow.Name = "transportRow";
+            this.transportRow.RowCount = 1;
+            this.transportRow.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.transportRow.Size = new System.Drawing.Size(932, 46);
+            this.transportRow.TabIndex = 2;
+            // 
+            // transportPanel
+            // 
+            this.transportPanel.Controls.Add(this.ToolStrip1);
+            this.transportPanel.Controls.Add(this.Label2);
+            this.transportPanel.Controls.Add(this.nudKey);
+            this.transportPanel.Controls.Add(this.Label3);
+            this.transportPanel.Controls.Add(this.nudtempo);
+            this.transportPanel.Controls.Add(this.chkAutoPlay);
+            this.transportPanel.Controls.Add(this.btnHistory);
+            this.transportPanel.Controls.Add(this.btnOnlineRequests);
+            this.transportPanel.Controls.Add(this.lblOnlineRequestsBadge);
+            this.transportPanel.Controls.Add(this.btnTogglePreview);
+            this.transportPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.transportPanel.Location = new System.Drawing.Point(0, 0);
+            this.transportPanel.Margin = new System.Windows.Forms.Padding(0);
+            this.transportPanel.Name = "transportPanel";
+            this.transportPanel.Size = new System.Drawing.Size(932, 46);
+            this.transportPanel.TabIndex = 0;
+            this.transportPanel.WrapContents = false;
+            // 
+            // ToolStrip1
+            // 
+            this.ToolStrip1.AutoSize = false;
+            this.ToolStrip1.Dock = System.Windows.Forms.DockStyle.None;
+            this.ToolStrip1.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
+            this.ToolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.tsbPlay,
+            this.tsbStop,
+            this.tsbPause});
+            this.ToolStrip1.Location = new System.Drawing.Point(0, 4);
+            this.ToolStrip1.Margin = new System.Windows.Forms.Padding(0, 4, 14, 0);
+            this.ToolStrip1.Name = "ToolStrip1";
+            this.ToolStrip1.Padding = new System.Windows.Forms.Padding(4, 2, 4, 2);
+            this.ToolStrip1.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
+            this.ToolStrip1.Size = new System.Drawing.Size(185, 36);
+            this.ToolStrip1.TabIndex = 0;
+            this.ToolStrip1.Text = "Transport";
+            // 
+            // tsbPlay
+            // 
+            this.tsbPlay.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.tsbPlay.Image = ((System.Drawing.Image)(resources.GetObject("tsbPlay.Image")));
+            this.tsbPlay.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.tsbPlay.Name = "tsbPlay";
+            this.tsbPlay.Size = new System.Drawing.Size(23, 29);
+            this.tsbPlay.Text = "Play";
+            // 
+            // tsbStop
+            // 
+            this.tsbStop.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.tsbStop.Image = ((System.Drawing.Image)(resources.GetObject("tsbStop.Image")));
+            this.tsbStop.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.tsbStop.Name = "tsbStop";
+            this.tsbStop.Size = new System.Drawing.Size(23, 29);
+            this.tsbStop.Text = "Stop";
+            // 
+            // tsbPause
+            // 
+            this.tsbPause.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.tsbPause.Image = ((System.Drawing.Image)(resources.GetObject("tsbPause.Image")));
+            this.tsbPause.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.tsbPause.Name = "tsbPause";
+            this.tsbPause.Size = new System.Drawing.Size(23, 29);
+            this.tsbPause.Text = "Pause";
+            // 
+            // Label2
+            // 
+            this.Label2.Location = new System.Drawing.Point(199, 8);
+            this.Label2.Margin = new System.Windows.Forms.Padding(0, 8, 0, 0);
+            this.Label2.Name = "Label2";
+            this.Label2.Size = new System.Drawing.Size(30, 30);
+            this.Label2.TabIndex = 1;
+            this.Label2.Text = "Key";
+            this.Label2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // nudKey
+            // 
+            this.nudKey.Location = new System.Drawing.Point(233, 9);
+            this.nudKey.Margin = new System.Windows.Forms.Padding(4, 9, 0, 0);
+            this.nudKey.Maximum = new decimal(new int[] {
+            12,
+            0,
+            0,
+            0});
+            this.nudKey.Minimum = new decimal(new int[] {
+            12,
+            0,
+            0,
+            -2147483648});
+            this.nudKey.Name = "nudKey";
+            this.nudKey.Size = new System.Drawing.Size(56, 23);
+            this.nudKey.TabIndex = 2;
+            // 
+            // Label3
+            // 
+            this.Label3.Location = new System.Drawing.Point(301, 8);
+            this.Label3.Margin = new System.Windows.Forms.Padding(12, 8, 0, 0);
+            this.Label3.Name = "Label3";
+            this.Label3.Size = new System.Drawing.Size(50, 30);
+            this.Label3.TabIndex = 3;
+            this.Label3.Text = "Tempo";
+            this.Label3.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // nudtempo
+            // 
+            this.nudtempo.Location = new System.Drawing.Point(355, 9);
+            this.nudtempo.Margin = new System.Windows.Forms.Padding(4, 9, 0, 0);
+            this.nudtempo.Maximum = new decimal(new int[] {
+            20,
+            0,
+            0,
+            0});
+            this.nudtempo.Minimum = new decimal(new int[] {
+            20,
+            0,
+            0,
+            -2147483648});
+            this.nudtempo.Name = "nudtempo";
+            this.nudtempo.Size = new System.Drawing.Size(56, 23);
+            this.nudtempo.TabIndex = 4;
+            // 
+            // chkAutoPlay
+            // 
+            this.chkAutoPlay.Location = new System.Drawing.Point(429, 8);
+            this.chkAutoPlay.Margin = new System.Windows.Forms.Padding(18, 8, 10, 0);
+            this.chkAutoPlay.Name = "chkAutoPlay";
+            this.chkAutoPlay.Size = new System.Drawing.Size(86, 28);
+            this.chkAutoPlay.TabIndex = 5;
+            this.chkAutoPlay.Text = "Auto Play";
+            this.chkAutoPlay.UseVisualStyleBackColor = false;
+            // 
+            // btnHistory
+            // 
+            this.btnHistory.Location = new System.Drawing.Point(525, 6);
+            this.btnHistory.Margin = new System.Windows.Forms.Padding(0, 6, 8, 0);
+            this.btnHistory.Name = "btnHistory";
+            this.btnHistory.Size = new System.Drawing.Size(88, 28);
+            this.btnHistory.TabIndex = 6;
+            this.btnHistory.Text = "History";
+            this.btnHistory.UseVisualStyleBackColor = true;
+            // 
+            // btnOnlineRequests
+            // 
+            this.btnOnlineRequests.Location = new System.Drawing.Point(621, 6);
+            this.btnOnlineRequests.Margin = new System.Windows.Forms.Padding(0, 6, 8, 0);
+            this.btnOnlineRequests.Name = "btnOnlineRequests";
+            this.btnOnlineRequests.Size = new System.Drawing.Size(128, 28);
+            this.btnOnlineRequests.TabIndex = 7;
+            this.btnOnlineRequests.Text = "Online Requests";
+            this.btnOnlineRequests.UseVisualStyleBackColor = true;
+            // 
+            // lblOnlineRequestsBadge
+            // 
+            this.lblOnlineRequestsBadge.BackColor = System.Drawing.Color.Red;
+            this.lblOnlineRequestsBadge.Font = new System.Drawing.Font("Segoe UI", 8F, System.Drawing.FontStyle.Bold);
+            this.lblOnlineRequestsBadge.ForeColor = System.Drawing.Color.White;
+            this.lblOnlineRequestsBadge.Location = new System.Drawing.Point(757, 8);
+            this.lblOnlineRequestsBadge.Margin = new System.Windows.Forms.Padding(0, 8, 8, 0);
+            this.lblOnlineRequestsBadge.Name = "lblOnlineRequestsBadge";
+            this.lblOnlineRequestsBadge.Size = new System.Drawing.Size(24, 24);
+            this.lblOnlineRequestsBadge.TabIndex = 8;
+            this.lblOnlineRequestsBadge.Text = "0";
+            this.lblOnlineRequestsBadge.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblOnlineRequestsBadge.Visible = false;
+            // 
+            // btnTogglePreview
+            // 
+            this.btnTogglePreview.Location = new System.Drawing.Point(789, 6);
+            this.btnTogglePreview.Margin = new System.Windows.Forms.Padding(0, 6, 0, 0);
+            this.btnTogglePreview.Name = "btnTogglePreview";
+            this.btnTogglePreview.Size = new System.Drawing.Size(112, 28);
+            this.btnTogglePreview.TabIndex = 9;
+            this.btnTogglePreview.Text = "Hide Preview";
+            this.btnTogglePreview.UseVisualStyleBackColor = true;
+            // 
+            // tbFileName
+            // 
+            this.tbFileName.Location = new System.Drawing.Point(17, 119);
+            this.tbFileName.Name = "tbFileName";
+            this.tbFileName.ReadOnly = true;
+            this.tbFileName.Size = new System.Drawing.Size(309, 23);
+            this.tbFileName.TabIndex = 10;
+            this.tbFileName.Visible = false;
+            // 
+            // btBrowse
+            // 
+            this.btBrowse.Location = new System.Drawing.Point(332, 119);
+            this.btBrowse.Name = "btBrowse";
+            this.btBrowse.Size = new System.Drawing.Size(75, 23);
+            this.btBrowse.TabIndex = 11;
+            this.btBrowse.Text = "Browse...";
+            this.btBrowse.UseVisualStyleBackColor = true;
+            this.btBrowse.Visible = false;
+            // 
+            // dbImport
+            // 
+            this.dbImport.Location = new System.Drawing.Point(413, 119);
+            this.dbImport.Name = "dbImport";
+            this.dbImport.Size = new System.Drawing.Size(75, 23);
+            this.dbImport.TabIndex = 12;
+            this.dbImport.Text = "Import to DB";
+            this.dbImport.UseVisualStyleBackColor = true;
+            this.dbImport.Visible = false;
+            // 
+            // lblCurrentSong
+            // 
+            this.lblCurrentSong.Location = new System.Drawing.Point(494, 119);
+            this.lblCurrentSong.Name = "lblCurrentSong";
+            this.lblCurrentSong.Size = new System.Drawing.Size(100, 23);
+            this.lblCurrentSong.TabIndex = 13;
+            this.lblCurrentSong.Visible = false;
+            // 
+            // Panel2
+            // 
+            this.Panel2.Controls.Add(this.splitContainerSongs);
+            this.Panel2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Panel2.Location = new System.Drawing.Point(0, 174);
+            this.Panel2.Margin = new System.Windows.Forms.Padding(0);
+            this.Panel2.Name = "Panel2";
+            this.Panel2.Padding = new System.Windows.Forms.Padding(14, 10, 14, 14);
+            this.Panel2.Size = new System.Drawing.Size(960, 367);
+            this.Panel2.TabIndex = 2;
+            // 
+            // splitContainerSongs
+            // 
+            this.splitContainerSongs.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.splitContainerSongs.Location = new System.Drawing.Point(14, 10);
+            this.splitContainerSongs.Name = "splitContainerSongs";
+            // 
+            // splitContainerSongs.Panel1
+            // 
+            this.splitContainerSongs.Panel1.Controls.Add(this.splitContainerLibrary);
+            // 
+            // splitContainerSongs.Panel2
+            // 
+            this.splitContainerSongs.Panel2.Controls.Add(this.dgvSongQueue);
+            this.splitContainerSongs.Panel2.Controls.Add(this.PanelQueueButtons);
+            this.splitContainerSongs.Panel2.Controls.Add(this.lblSongQueue);
+            this.splitContainerSongs.Size = new System.Drawing.Size(932, 343);
+            this.splitContainerSongs.SplitterDistance = 578;
+            this.splitContainerSongs.SplitterWidth = 6;
+            this.splitContainerSongs.TabIndex = 0;
+            // 
+            // splitContainerLibrary
+            // 
+            this.splitContainerLibrary.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.splitContainerLibrary.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+            this.splitContainerLibrary.Location = new System.Drawing.Point(0, 0);
+            this.splitContainerLibrary.Name = "splitContainerLibrary";
+            // 
+            // splitContainerLibrary.Panel1
+            // 
+            this.splitContainerLibrary.Panel1.Controls.Add(this.dgvSingers);
+            this.splitContainerLibrary.Panel1.Controls.Add(this.singersHeader);
+            // 
+            // splitContainerLibrary.Panel2
+            // 
+            this.splitContainerLibrary.Panel2.Controls.Add(this.DataGridView1);
+            this.splitContainerLibrary.Panel2.Controls.Add(this.mSongLibraryLabel);
+            this.splitContainerLibrary.Panel2.Controls.Add(this.librarySearchPanel);
+            this.splitContainerLibrary.Size = new System.Drawing.Size(578, 343);
+            this.splitContainerLibrary.SplitterDistance = 185;
+            this.splitContainerLibrary.SplitterWidth = 6;
+            this.splitContainerLibrary.TabIndex = 0;
+            // 
+            // dgvSingers
+            // 
+            this.dgvSingers.AllowUserToAddRows = false;
+            this.dgvSingers.AllowUserToDeleteRows = false;
+            this.dgvSingers.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvSingers.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.singerId,
+            this.singerName,
+            this.singerHidden});
+            this.dgvSingers.ContextMenuStrip = this.mSingerContextMenu;
+            this.dgvSingers.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvSingers.Location = new System.Drawing.Point(0, 34);
+            this.dgvSingers.MultiSelect = false;
+            this.dgvSingers.Name = "dgvSingers";
+            this.dgvSingers.ReadOnly = true;
+            this.dgvSingers.RowHeadersVisible = false;
+            this.dgvSingers.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.dgvSingers.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvSingers.ShowCellToolTips = false;
+            this.dgvSingers.Size = new System.Drawing.Size(185, 309);
+            this.dgvSingers.TabIndex = 1;
+            // 
+            // singerId
+            // 
+            this.singerId.HeaderText = "id";
+            this.singerId.Name = "singerId";
+            this.singerId.ReadOnly = true;
+            this.singerId.Visible = false;
+            // 
+            // singerName
+            // 
+            this.singerName.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            this.singerName.HeaderText = "Singers";
+            this.singerName.Name = "singerName";
+            this.singerName.ReadOnly = true;
+            // 
+            // singerHidden
+            // 
+            this.singerHidden.HeaderText = "hidden";
+            this.singerHidden.Name = "singerHidden";
+            this.singerHidden.ReadOnly = true;
+            this.singerHidden.Visible = false;
+            // 
+            // mSingerContextMenu
+            // 
+            this.mSingerContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mHideSingerMenuItem,
+            this.mShowSingerMenuItem,
+            this.mSingerSeparator1,
+            this.mExportSingersExcelMenuItem,
+            this.mExportSingersPdfMenuItem,
+            this.toolStripSeparator1,
+            this.kamikazeFromSingerListToolStripMenuItem,
+            this.kamikazeFromFullLibraryToolStripMenuItem});
+            this.mSingerContextMenu.Name = "mSingerContextMenu";
+            this.mSingerContextMenu.Size = new System.Drawing.Size(312, 148);
+            // 
+            // mHideSingerMenuItem
+            // 
+            this.mHideSingerMenuItem.Name = "mHideSingerMenuItem";
+            this.mHideSingerMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.mHideSingerMenuItem.Text = "Hide Singer";
+            // 
+            // mShowSingerMenuItem
+            // 
+            this.mShowSingerMenuItem.Name = "mShowSingerMenuItem";
+            this.mShowSingerMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.mShowSingerMenuItem.Text = "Show Singer";
+            // 
+            // mSingerSeparator1
+            // 
+            this.mSingerSeparator1.Name = "mSingerSeparator1";
+            this.mSingerSeparator1.Size = new System.Drawing.Size(308, 6);
+            // 
+            // mExportSingersExcelMenuItem
+            // 
+            this.mExportSingersExcelMenuItem.Name = "mExportSingersExcelMenuItem";
+            this.mExportSingersExcelMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.mExportSingersExcelMenuItem.Text = "Export Song Library to Excel...";
+            // 
+            // mExportSingersPdfMenuItem
+            // 
+            this.mExportSingersPdfMenuItem.Name = "mExportSingersPdfMenuItem";
+            this.mExportSingersPdfMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.mExportSingersPdfMenuItem.Text = "Export Song Library to PDF...";
+            // 
+            // toolStripSeparator1
+            // 
+            this.toolStripSeparator1.Name = "toolStripSeparator1";
+            this.toolStripSeparator1.Size = new System.Drawing.Size(308, 6);
+            // 
+            // kamikazeFromSingerListToolStripMenuItem
+            // 
+            this.kamikazeFromSingerListToolStripMenuItem.Name = "kamikazeFromSingerListToolStripMenuItem";
+            this.kamikazeFromSingerListToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.K | System.Windows.Forms.Keys.Shift)
+                        | System.Windows.Forms.Keys.Control)));
+            this.kamikazeFromSingerListToolStripMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.kamikazeFromSingerListToolStripMenuItem.Text = "Kamikaze (From Singer Library)";
+            // 
+            // kamikazeFromFullLibraryToolStripMenuItem
+            // 
+            this.kamikazeFromFullLibraryToolStripMenuItem.Name = "kamikazeFromFullLibraryToolStripMenuItem";
+            this.kamikazeFromFullLibraryToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.L | System.Windows.Forms.Keys.Shift)
+                        | System.Windows.Forms.Keys.Control)));
+            this.kamikazeFromFullLibraryToolStripMenuItem.Size = new System.Drawing.Size(311, 22);
+            this.kamikazeFromFullLibraryToolStripMenuItem.Text = "Kamikaze (From Full Library)";
+            // 
+            // singersHeader
+            // 
+            this.singersHeader.ColumnCount = 3;
+            this.singersHeader.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 30F));
+            this.singersHeader.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 106F));
+            this.singersHeader.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 49F));
+            this.singersHeader.Controls.Add(this.chkShowAllSingers, 1, 0);
+            this.singersHeader.Dock = System.Windows.Forms.DockStyle.Top;
+            this.singersHeader.Location = new System.Drawing.Point(0, 0);
+            this.singersHeader.Margin = new System.Windows.Forms.Padding(0);
+            this.singersHeader.Name = "singersHeader";
+            this.singersHeader.RowCount = 1;
+            this.singersHeader.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.singersHeader.Size = new System.Drawing.Size(185, 34);
+            this.singersHeader.TabIndex = 0;
+            // 
+            // chkShowAllSingers
+            // 
+            this.chkShowAllSingers.Appearance = System.Windows.Forms.Appearance.Button;
+            this.chkShowAllSingers.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.chkShowAllSingers.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.chkShowAllSingers.Font = new System.Drawing.Font("Segoe UI Semibold", 8.5F, System.Drawing.FontStyle.Bold);
+            this.chkShowAllSingers.Location = new System.Drawing.Point(30, 5);
+            this.chkShowAllSingers.Margin = new System.Windows.Forms.Padding(0, 5, 6, 5);
+            this.chkShowAllSingers.Name = "chkShowAllSingers";
+            this.chkShowAllSingers.Size = new System.Drawing.Size(100, 24);
+            this.chkShowAllSingers.TabIndex = 1;
+            this.chkShowAllSingers.Text = "Limited View";
+            this.chkShowAllSingers.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.chkShowAllSingers.UseVisualStyleBackColor = true;
+            // 
+            // DataGridView1
+            // 
+            this.DataGridView1.AllowUserToAddRows = false;
+            this.DataGridView1.AllowUserToDeleteRows = false;
+            this.DataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.DataGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.id,
+            this.artist,
+            this.song,
+            this.discid,
+            this.location});
+            this.DataGridView1.ContextMenuStrip = this.mSongLibraryContextMenu;
+            this.DataGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.DataGridView1.Location = new System.Drawing.Point(0, 76);
+            this.DataGridView1.MultiSelect = false;
+            this.DataGridView1.Name = "DataGridView1";
+            this.DataGridView1.ReadOnly = true;
+            this.DataGridView1.RowHeadersVisible = false;
+            this.DataGridView1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.DataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.DataGridView1.ShowCellToolTips = false;
+            this.DataGridView1.Size = new System.Drawing.Size(387, 267);
+            this.DataGridView1.TabIndex = 2;
+            // 
+            // id
+            // 
+            this.id.HeaderText = "id";
+            this.id.Name = "id";
+            this.id.ReadOnly = true;
+            this.id.Visible = false;
+            // 
+            // artist
+            // 
+            this.artist.HeaderText = "Artist";
+            this.artist.Name = "artist";
+            this.artist.ReadOnly = true;
+            // 
+            // song
+            // 
+            this.song.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            this.song.HeaderText = "Song";
+            this.song.Name = "song";
+            this.song.ReadOnly = true;
+            // 
+            // discid
+            // 
+            this.discid.HeaderText = "DiscID";
+            this.discid.Name = "discid";
+            this.discid.ReadOnly = true;
+            // 
+            // location
+            // 
+            this.location.HeaderText = "location";
+            this.location.Name = "location";
+            this.location.ReadOnly = true;
+            this.location.Visible = false;
+            // 
+            // mSongLibraryContextMenu
+            // 
+            this.mSongLibraryContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mEditSongMenuItem,
+            this.mSongLibrarySeparator1,
+            this.mAddSongToSingerMenuItem,
+            this.mRemoveSongFromSingerMenuItem});
+            this.mSongLibraryContextMenu.Name = "mSongLibraryContextMenu";
+            this.mSongLibraryContextMenu.Size = new System.Drawing.Size(230, 76);
+            // 
+            // mEditSongMenuItem
+            // 
+            this.mEditSongMenuItem.Name = "mEditSongMenuItem";
+            this.mEditSongMenuItem.Size = new System.Drawing.Size(229, 22);
+            this.mEditSongMenuItem.Text = "Edit Song...";
+            // 
+            // mSongLibrarySeparator1
+            // 
+            this.mSongLibrarySeparator1.Name = "mSongLibrarySeparator1";
+            this.mSongLibrarySeparator1.Size = new System.Drawing.Size(226, 6);
+            // 
+            // mAddSongToSingerMenuItem
+            // 
+            this.mAddSongToSingerMenuItem.Name = "mAddSongToSingerMenuItem";
+            this.mAddSongToSingerMenuItem.Size = new System.Drawing.Size(229, 22);
+            this.mAddSongToSingerMenuItem.Text = "Add to Singer Library...";
+            // 
+            // mRemoveSongFromSingerMenuItem
+            // 
+            this.mRemoveSongFromSingerMenuItem.Name = "mRemoveSongFromSingerMenuItem";
+            this.mRemoveSongFromSingerMenuItem.Size = new System.Drawing.Size(229, 22);
+            this.mRemoveSongFromSingerMenuItem.Text = "Remove from Singer\'s Library";
+            // 
+            // mSongLibraryLabel
+            // 
+            this.mSongLibraryLabel.Dock = System.Windows.Forms.DockStyle.Top;
+            this.mSongLibraryLabel.Font = new System.Drawing.Font("Segoe UI Semibold", 9.5F, System.Drawing.FontStyle.Bold);
+            this.mSongLibraryLabel.Location = new System.Drawing.Point(0, 46);
+            this.mSongLibraryLabel.Name = "mSongLibraryLabel";
+            this.mSongLibraryLabel.Padding = new System.Windows.Forms.Padding(8, 0, 0, 0);
+            this.mSongLibraryLabel.Size = new System.Drawing.Size(387, 30);
+            this.mSongLibraryLabel.TabIndex = 1;
+            this.mSongLibraryLabel.Text = "Song Library";
+            this.mSongLibraryLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // librarySearchPanel
+            // 
+            this.librarySearchPanel.ColumnCount = 2;
+            this.librarySearchPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.librarySearchPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 96F));
+            this.librarySearchPanel.Controls.Add(this.SearchBox, 0, 0);
+            this.librarySearchPanel.Controls.Add(this.SearchButton, 1, 0);
+            this.librarySearchPanel.Dock = System.Windows.Forms.DockStyle.Top;
+            this.librarySearchPanel.Location = new System.Drawing.Point(0, 0);
+            this.librarySearchPanel.Margin = new System.Windows.Forms.Padding(0);
+            this.librarySearchPanel.Name = "librarySearchPanel";
+            this.librarySearchPanel.RowCount = 1;
+            this.librarySearchPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.librarySearchPanel.Size = new System.Drawing.Size(387, 46);
+            this.librarySearchPanel.TabIndex = 0;
+            // 
+            // SearchBox
+            // 
+            this.SearchBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.SearchBox.Font = new System.Drawing.Font("Segoe UI", 10F);
+            this.SearchBox.Location = new System.Drawing.Point(8, 9);
+            this.SearchBox.Margin = new System.Windows.Forms.Padding(8, 9, 8, 9);
+            this.SearchBox.Name = "SearchBox";
+            this.SearchBox.Size = new System.Drawing.Size(275, 25);
+            this.SearchBox.TabIndex = 0;
+            // 
+            // SearchButton
+            // 
+            this.SearchButton.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.SearchButton.Location = new System.Drawing.Point(291, 8);
+            this.SearchButton.Margin = new System.Windows.Forms.Padding(0, 8, 8, 8);
+            this.SearchButton.Name = "SearchButton";
+            this.SearchButton.Size = new System.Drawing.Size(88, 30);
+            this.SearchButton.TabIndex = 1;
+            this.SearchButton.Text = "Search";
+            this.SearchButton.UseVisualStyleBackColor = true;
+            // 
+            // dgvSongQueue
+            // 
+            this.dgvSongQueue.AllowUserToAddRows = false;
+            this.dgvSongQueue.AllowUserToDeleteRows = false;
+            this.dgvSongQueue.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvSongQueue.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.queueArtist,
+            this.queueSong,
+            this.queueLocation,
+            this.queueSinger});
+            this.dgvSongQueue.ContextMenuStrip = this.mSongQueueContextMenu;
+            this.dgvSongQueue.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvSongQueue.Location = new System.Drawing.Point(0, 30);
+            this.dgvSongQueue.MultiSelect = false;
+            this.dgvSongQueue.Name = "dgvSongQueue";
+            this.dgvSongQueue.ReadOnly = true;
+            this.dgvSongQueue.RowHeadersVisible = false;
+            this.dgvSongQueue.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.dgvSongQueue.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvSongQueue.ShowCellToolTips = false;
+            this.dgvSongQueue.Size = new System.Drawing.Size(348, 267);
+            this.dgvSongQueue.TabIndex = 1;
+            // 
+            // queueSong
+            // 
+            this.queueSong.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            this.queueSong.HeaderText = "Song";
+            this.queueSong.Name = "queueSong";
+            this.queueSong.ReadOnly = true;
+            this.queueSong.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // queueArtist
+            // 
+            this.queueArtist.HeaderText = "Artist";
+            this.queueArtist.Name = "queueArtist";
+            this.queueArtist.ReadOnly = true;
+            this.queueArtist.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // queueLocation
+            // 
+            this.queueLocation.HeaderText = "location";
+            this.queueLocation.Name = "queueLocation";
+            this.queueLocation.ReadOnly = true;
+            this.queueLocation.Visible = false;
+            // 
+            // queueSinger
+            // 
+            this.queueSinger.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+            this.queueSinger.HeaderText = "Singer";
+            this.queueSinger.Name = "queueSinger";
+            this.queueSinger.ReadOnly = true;
+            this.queueSinger.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // mSongQueueContextMenu
+            // 
+            this.mSongQueueContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mEditQueueSingerMenuItem});
+            this.mSongQueueContextMenu.Name = "mSongQueueContextMenu";
+            this.mSongQueueContextMenu.Size = new System.Drawing.Size(175, 26);
+            // 
+            // mEditQueueSingerMenuItem
+            // 
+            this.mEditQueueSingerMenuItem.Name = "mEditQueueSingerMenuItem";
+            this.mEditQueueSingerMenuItem.Size = new System.Drawing.Size(174, 22);
+            this.mEditQueueSingerMenuItem.Text = "Edit Singer Name...";
+            // 
+            // PanelQueueButtons
+            // 
+            this.PanelQueueButtons.Controls.Add(this.queueButtonLayout);
+            this.PanelQueueButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.PanelQueueButtons.Location = new System.Drawing.Point(0, 297);
+            this.PanelQueueButtons.Name = "PanelQueueButtons";
+            this.PanelQueueButtons.Padding = new System.Windows.Forms.Padding(8, 7, 8, 8);
+            this.PanelQueueButtons.Size = new System.Drawing.Size(348, 46);
+            this.PanelQueueButtons.TabIndex = 2;
+            // 
+            // queueButtonLayout
+            // 
+            this.queueButtonLayout.ColumnCount = 4;
+            this.queueButtonLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 28F));
+            this.queueButtonLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 22F));
+            this.queueButtonLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 22F));
+            this.queueButtonLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 28F));
+            this.queueButtonLayout.Controls.Add(this.btnQueueStartSkip, 0, 0);
+            this.queueButtonLayout.Controls.Add(this.btnQueueMoveUp, 1, 0);
+            this.queueButtonLayout.Controls.Add(this.btnQueueMoveDown, 2, 0);
+            this.queueButtonLayout.Controls.Add(this.btnQueueRemove, 3, 0);
+            this.queueButtonLayout.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.queueButtonLayout.Location = new System.Drawing.Point(8, 7);
+            this.queueButtonLayout.Margin = new System.Windows.Forms.Padding(0);
+            this.queueButtonLayout.Name = "queueButtonLayout";
+            this.queueButtonLayout.RowCount = 1;
+            this.queueButtonLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.queueButtonLayout.Size = new System.Drawing.Size(332, 31);
+            this.queueButtonLayout.TabIndex = 0;
+            // 
+            // btnQueueStartSkip
+            // 
+            this.btnQueueStartSkip.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnQueueStartSkip.Location = new System.Drawing.Point(0, 0);
+            this.btnQueueStartSkip.Margin = new System.Windows.Forms.Padding(0, 0, 6, 0);
+            this.btnQueueStartSkip.Name = "btnQueueStartSkip";
+            this.btnQueueStartSkip.Size = new System.Drawing.Size(86, 31);
+            this.btnQueueStartSkip.TabIndex = 0;
+            this.btnQueueStartSkip.Text = "Start";
+            this.btnQueueStartSkip.UseVisualStyleBackColor = true;
+            // 
+            // btnQueueMoveUp
+            // 
+            this.btnQueueMoveUp.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnQueueMoveUp.Location = new System.Drawing.Point(92, 0);
+            this.btnQueueMoveUp.Margin = new System.Windows.Forms.Padding(0, 0, 6, 0);
+            this.btnQueueMoveUp.Name = "btnQueueMoveUp";
+            this.btnQueueMoveUp.Size = new System.Drawing.Size(67, 31);
+            this.btnQueueMoveUp.TabIndex = 1;
+            this.btnQueueMoveUp.Text = "Up";
+            this.btnQueueMoveUp.UseVisualStyleBackColor = true;
+            // 
+            // btnQueueMoveDown
+            // 
+            this.btnQueueMoveDown.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnQueueMoveDown.Location = new System.Drawing.Point(165, 0);
+            this.btnQueueMoveDown.Margin = new System.Windows.Forms.Padding(0, 0, 6, 0);
+            this.btnQueueMoveDown.Name = "btnQueueMoveDown";
+            this.btnQueueMoveDown.Size = new System.Drawing.Size(67, 31);
+            this.btnQueueMoveDown.TabIndex = 2;
+            this.btnQueueMoveDown.Text = "Down";
+            this.btnQueueMoveDown.UseVisualStyleBackColor = true;
+            // 
+            // btnQueueRemove
+            // 
+            this.btnQueueRemove.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnQueueRemove.Location = new System.Drawing.Point(238, 0);
+            this.btnQueueRemove.Margin = new System.Windows.Forms.Padding(0);
+            this.btnQueueRemove.Name = "btnQueueRemove";
+            this.btnQueueRemove.Size = new System.Drawing.Size(94, 31);
+            this.btnQueueRemove.TabIndex = 3;
+            this.btnQueueRemove.Text = "Remove";
+            this.btnQueueRemove.UseVisualStyleBackColor = true;
+            // 
+            // lblSongQueue
+            // 
+            this.lblSongQueue.Dock = System.Windows.Forms.DockStyle.Top;
+            this.lblSongQueue.Font = new System.Drawing.Font("Segoe UI Semibold", 9.5F, System.Drawing.FontStyle.Bold);
+            this.lblSongQueue.Location = new System.Drawing.Point(0, 0);
+            this.lblSongQueue.Name = "lblSongQueue";
+            this.lblSongQueue.Padding = new System.Windows.Forms.Padding(8, 0, 0, 0);
+            this.lblSongQueue.Size = new System.Drawing.Size(348, 30);
+            this.lblSongQueue.TabIndex = 0;
+            this.lblSongQueue.Text = "Song Queue";
+            this.lblSongQueue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // mLocateSongMenuItem
+            // 
+            this.mLocateSongMenuItem.Name = "mLocateSongMenuItem";
+            this.mLocateSongMenuItem.Size = new System.Drawing.Size(236, 22);
+            this.mLocateSongMenuItem.Text = "Locate Song...";
+            // 
+            // mSongLibrarySeparator2
+            // 
+            this.mSongLibrarySeparator2.Name = "mSongLibrarySeparator2";
+            this.mSongLibrarySeparator2.Size = new System.Drawing.Size(233, 6);
+            // 
+            // mRemoveSongFromDatabaseMenuItem
+            // 
+            this.mRemoveSongFromDatabaseMenuItem.Name = "mRemoveSongFromDatabaseMenuItem";
+            this.mRemoveSongFromDatabaseMenuItem.Size = new System.Drawing.Size(236, 22);
+            this.mRemoveSongFromDatabaseMenuItem.Text = "Remove Song from Database...";
+            // 
+            // OpenFileDialog1
+            // 
+            this.OpenFileDialog1.FileName = "OpenFileDialog1";
+            // 
+            // Timer1
+            // 
+            this.Timer1.Interval = 50;
+            // 
+            // checkForUpdatesToolStripMenuItem
+            // 
+            this.checkForUpdatesToolStripMenuItem.Name = "checkForUpdatesToolStripMenuItem";
+            this.checkForUpdatesToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
+            this.checkForUpdatesToolStripMenuItem.Text = "Check for Updates";
+            // 
+            // Form1
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(960, 541);
+            this.Controls.Add(this.mRootLayout);
+            this.Font = new System.Drawing.Font("Segoe UI", 9F);
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.MainMenuStrip = this.mMainMenu;
+            this.MinimumSize = new System.Drawing.Size(960, 580);
+            this.Name = "Form1";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.Text = DefaultIdleOverlayText;
+            this.mRootLayout.ResumeLayout(false);
+            this.mRootLayout.PerformLayout();
+            this.mMainMenu.ResumeLayout(false);
+            this.mMainMenu.PerformLayout();
+            this.Panel1.ResumeLayout(false);
+            this.Panel1.PerformLayout();
+            this.headerLayout.ResumeLayout(false);
+            this.nowPlayingRow.ResumeLayout(false);
+            this.seekRow.ResumeLayout(false);
+            this.seekRow.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.trbTrackPosition)).EndInit();
+            this.transportRow.ResumeLayout(false);
+            this.transportPanel.ResumeLayout(false);
+            this.ToolStrip1.ResumeLayout(false);
+            this.ToolStrip1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.nudKey)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudtempo)).EndInit();
+            this.Panel2.ResumeLayout(false);
+            this.splitContainerSongs.Panel1.ResumeLayout(false);
+            this.splitContainerSongs.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerSongs)).EndInit();
+            this.splitContainerSongs.ResumeLayout(false);
+            this.splitContainerLibrary.Panel1.ResumeLayout(false);
+            this.splitContainerLibrary.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainerLibrary)).EndInit();
+            this.splitContainerLibrary.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSingers)).EndInit();
+            this.mSingerContextMenu.ResumeLayout(false);
+            this.singersHeader.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.DataGridView1)).EndInit();
+            this.mSongLibraryContextMenu.ResumeLayout(false);
+            this.librarySearchPanel.ResumeLayout(false);
+            this.librarySearchPanel.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSongQueue)).EndInit();
+            this.mSongQueueContextMenu.ResumeLayout(false);
+            this.PanelQueueButtons.ResumeLayout(false);
+            this.queueButtonLayout.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
-
-        private void ApplyQueueButtonLayout(Color panelBack, Color accent, Color accentAlt, Color warning, Color textColor)
-        {
-            PanelQueueButtons.BackColor = panelBack;
-            PanelQueueButtons.Height = 46;
-            PanelQueueButtons.Padding = new Padding(8, 7, 8, 8);
-            queueButtonLayout.BackColor = panelBack;
-
-            StyleButton(btnQueueStartSkip, accent, Color.White, accent);
-            StyleButton(btnQueueMoveUp, accentAlt, Color.White, accentAlt);
-            StyleButton(btnQueueMoveDown, accentAlt, Color.White, accentAlt);
-            StyleButton(btnQueueRemove, warning, Color.White, warning);
-
-            btnQueueStartSkip.Dock = DockStyle.Fill;
-            btnQueueMoveUp.Dock = DockStyle.Fill;
-            btnQueueMoveDown.Dock = DockStyle.Fill;
-            btnQueueRemove.Dock = DockStyle.Fill;
-            btnQueueStartSkip.Margin = new Padding(0, 0, 6, 0);
-            btnQueueMoveUp.Margin = new Padding(0, 0, 6, 0);
-            btnQueueMoveDown.Margin = new Padding(0, 0, 6, 0);
-            btnQueueRemove.Margin = Padding.Empty;
-
-        }
-
-        private static void StyleButton(Button button, Color backColor, Color foreColor, Color borderColor)
-        {
-            button.BackColor = backColor;
-            button.Cursor = Cursors.Hand;
-            button.FlatAppearance.BorderColor = borderColor;
-            button.FlatAppearance.BorderSize = 1;
-            button.FlatAppearance.MouseDownBackColor = ControlPaint.Dark(backColor, 0.12F);
-            button.FlatAppearance.MouseOverBackColor = ControlPaint.Light(backColor, 0.08F);
-            button.FlatStyle = FlatStyle.Flat;
-            button.Font = new Font("Segoe UI Semibold", 9F, FontStyle.Bold);
-            button.ForeColor = foreColor;
-            button.UseVisualStyleBackColor = false;
-        }
-
-        private static void StyleTextBox(TextBox textBox, Color backColor, Color borderColor, Color foreColor)
-        {
-            textBox.BackColor = backColor;
-            textBox.BorderStyle = BorderStyle.FixedSingle;
-            textBox.Font = new Font("Segoe UI", 9.5F);
-            textBox.ForeColor = foreColor;
-        }
-
-        private static void StyleNumericUpDown(NumericUpDown numericUpDown, Color backColor, Color foreColor)
-        {
-            numericUpDown.BackColor = backColor;
-            numericUpDown.BorderStyle = BorderStyle.FixedSingle;
-            numericUpDown.Font = new Font("Segoe UI", 9F);
-            numericUpDown.ForeColor = foreColor;
-        }
-
-        private static void StyleNowPlayingLabel(Label label, Color foreColor)
-        {
-            label.AutoEllipsis = true;
-            label.BackColor = Color.Transparent;
-            label.Dock = DockStyle.Fill;
-            label.Font = new Font("Segoe UI Semibold", 10F, FontStyle.Bold);
-            label.ForeColor = foreColor;
-            label.Margin = new Padding(0, 0, 12, 0);
-            label.TextAlign = ContentAlignment.MiddleLeft;
-        }
-
-        private static void StyleNowPlayingCaption(Label label, Color foreColor)
-        {
-            label.AutoEllipsis = true;
-            label.BackColor = Color.Transparent;
-            label.Dock = DockStyle.Fill;
-            label.Font = new Font("Segoe UI", 8.5F);
-            label.ForeColor = foreColor;
-            label.Margin = new Padding(0, 0, 12, 0);
-            label.TextAlign = ContentAlignment.MiddleLeft;
-        }
-
-        private void StyleTransportToolStrip(Color backColor, Color foreColor, Color accent)
-        {
-            ToolStrip1.ImageScalingSize = new Size(18, 18);
-            StyleTransportButton(tsbPlay, "Play", foreColor, accent);
-            StyleTransportButton(tsbStop, "Stop", foreColor, accent);
-            StyleTransportButton(tsbPause, "Pause", foreColor, accent);
-        }
-
-        private static void StyleTransportButton(ToolStripButton button, string text, Color foreColor, Color accent)
-        {
-            button.AutoSize = false;
-            button.BackColor = Color.Transparent;
-            button.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-            button.Font = new Font("Segoe UI Semibold", 9F, FontStyle.Bold);
-            button.ForeColor = foreColor;
-            button.Margin = new Padding(2, 1, 2, 1);
-            button.Size = new Size(60, 30);
-            button.Text = text;
-            button.TextImageRelation = TextImageRelation.ImageBeforeText;
-            button.ToolTipText = text;
-        }
-
-        private static void StyleLabel(Label label, Color foreColor)
-        {
-            label.AutoSize = false;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Segoe UI", 9F);
-            label.ForeColor = foreColor;
-        }
-
-        private static void StyleGrid(DataGridView grid, Color gridBack, Color headerBack, Color borderColor, Color textColor, Color mutedText, Color accent)
-        {
-            grid.AllowUserToResizeRows = false;
-            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            grid.BackgroundColor = gridBack;
-            grid.BorderStyle = BorderStyle.None;
-            grid.CellBorderStyle = DataGridViewCellBorderStyle.SingleHorizontal;
-            grid.ColumnHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
-            grid.ColumnHeadersDefaultCellStyle.BackColor = headerBack;
-            grid.ColumnHeadersDefaultCellStyle.ForeColor = mutedText;
-            grid.ColumnHeadersDefaultCellStyle.Font = new Font("Segoe UI Semibold", 9F, FontStyle.Bold);
-            grid.ColumnHeadersDefaultCellStyle.SelectionBackColor = headerBack;
-            grid.ColumnHeadersDefaultCellStyle.SelectionForeColor = textColor;
-            grid.ColumnHeadersHeight = 32;
-            grid.DefaultCellStyle.BackColor = gridBack;
-            grid.DefaultCellStyle.ForeColor = textColor;
-            grid.DefaultCellStyle.SelectionBackColor = accent;
-            grid.DefaultCellStyle.SelectionForeColor = Color.White;
-            grid.Dock = DockStyle.Fill;
-            grid.EnableHeadersVisualStyles = false;
-            grid.GridColor = borderColor;
-            grid.RowTemplate.Height = 28;
-            grid.RowsDefaultCellStyle.BackColor = gridBack;
-            grid.AlternatingRowsDefaultCellStyle.BackColor = Color.FromArgb(Math.Min(gridBack.R + 8, 255), Math.Min(gridBack.G + 8, 255), Math.Min(gridBack.B + 8, 255));
-        }
-
-        void Form1_Load(object sender, EventArgs e)
-        {
-            Un4seen.Bass.BassNet.Registration("registered-user@mail.example", "BASS_REGISTRATION_KEY");
-            try
-            {
-                if (!Un4seen.Bass.Bass.BASS_Init(-1, 44100, Un4seen.Bass.BASSInit.BASS_DEVICE_DEFAULT, Handle))
-                {
-                    var error = Un4seen.Bass.Bass.BASS_ErrorGetCode();
-                    throw new InvalidOperationException($"BASS_Init failed: {error}");
-                }
-
-                mBassInitalized = true;
-            }
-            catch (Exception exception)
-            {
-                MessageBox.Show("Unable to initialize the audio playback system.\r\n\r\n" + exception.Message);
-            }
-            Rectangle screenBounds = Screen.PrimaryScreen.WorkingArea;
-            int screenx = screenBounds.Left + (screenBounds.Width - this.Width) / 2;
-            int screeny = screenBounds.Top + (screenBounds.Height - this.Height) / 2;
-            this.Location = new Point(screenx, screeny);
-            dgvSongQueue.AllowDrop = true;
-        }
-
-        private void Form1_Shown(object sender, EventArgs e)
-        {
-            BeginInvoke(new Action(InitializeStartupAfterMainFormShown));
-        }
-
-        private void InitializeStartupAfterMainFormShown()
-        {
-            if (mStartupInitialized)
-            {
-                return;
-            }
-
-            mStartupInitialized = true;
-
-            LoadingForm loadingForm = new LoadingForm();
-            try
-            {
-                loadingForm.StartPosition = FormStartPosition.CenterScreen;
-                loadingForm.Show();
-                loadingForm.SetStatus("Checking database...");
-                loadingForm.SetDetail("Preparing karaoke database.");
-
-                if (!System.IO.File.Exists(DatabaseLocation.EnsureDatabaseInWritableLocation()))
-                {
-                    CreateDB(loadingForm.SetStatus, loadingForm.SetDetail);
-                }
-                else
-                {
-                    UpdateDatabase(loadingForm.SetStatus, loadingForm.SetDetail);
-                }
-
-                LoadApplicationSettings();
-                UpdateOnlineRequestPolling();
-                BeginRefreshOnlineRequestBadge();
-                UpdateRequestQrCode();
-                ShowDisplayWindows();
-                UpdatePreviewVisibility();
-                loadingForm.SetStatus("Loading karaoke files...");
-                loadingForm.SetDetail("The more karaoke files you have, the longer this can take.");
-                LoadSingers();
-                GetFiles();
-                LoadSavedQueue();
-            }
-            catch (Exception exception)
-            {
-                MessageBox.Show("Startup failed.\r\n\r\n" + exception.Message);
-                Close();
-                return;
-            }
-            finally
-            {
-                if (!loadingForm.IsDisposed)
-                {
-                    loadingForm.Close();
-                }
-            }
-            this.TopMost = true;
-            this.TopMost = false; //puts this window infront everyone else and then disables it
-
-            PlayStartupFileArgument();
-        }
-
-        private void FileOpenMenuItem_Click(object sender, EventArgs e)
-        {
-            BrowseCDGZip();
-        }
-
-        private void FileImportMenuItem_Click(object sender, EventArgs e)
-        {
-            OpenImportDialog();
-        }
-
-        private void FileSettingsMenuItem_Click(object sender, EventArgs e)
-        {
-            OpenSettingsDialog();
-        }
-
-        private void FileExitMenuItem_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        private void HelpDocumentationMenuItem_Click(object sender, EventArgs e)
-        {
-            using (DocumentationForm documentationForm = new DocumentationForm())
-            {
-                documentationForm.ShowDialog(this);
-            }
-        }
-
-        private void checkForUpdatesToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            System.Diagnostics.Process.Start("https://updates.example/version.php?version=" + System.Windows.Forms.Application.ProductVersion);
-        }
-
-        private void HelpAboutMenuItem_Click(object sender, EventArgs e)
-        {
-            using (AboutForm aboutForm = new AboutForm())
-            {
-                aboutForm.ShowDialog(this);
-            }
-        }
-
-        private void PlayStartupFileArgument()
-        {
-            foreach (string argument in mCommandLineArgs)
-            {
-                if (string.IsNullOrWhiteSpace(argument))
-                {
-                    continue;
-                }
-
-                string filename = argument.Trim('"');
-                if (IsSupportedStartupFile(filename) && System.IO.File.Exists(filename))
-                {
-                    RequestPlayback(filename);
-                    return;
-                }
-            }
-        }
-
-        private static bool IsSupportedStartupFile(string filename)
-        {
-            string extension = System.IO.Path.GetExtension(filename);
-            return string.Equals(extension, ".cdg", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(extension, ".zip", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(extension, ".mp4", StringComparison.OrdinalIgnoreCase);
-        }
-
-        private void btnHistory_Click(object sender, EventArgs e)
-        {
-            using (HistoryForm historyForm = new HistoryForm(GetDatabaseConnectionString()))
-            {
-                historyForm.ShowDialog(this);
-            }
-        }
-
-        private void btnOnlineRequests_Click(object sender, EventArgs e)
-        {
-            if (!IsOnlineLoggedIn())
-            {
-                MessageBox.Show(this, "Log in under File > Settings before opening online requests.", "Online Requests", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return;
-            }
-
-            if (IsOnlineRequestsFormOpen())
-            {
-                mOnlineRequestsForm.Activate();
-                return;
-            }
-
-            mOnlineRequestsForm = new OnlineRequestsForm(CreateOnlineApiClient(), mOnlineAuthToken, AddOnlineRequestToQueue);
-            ApplyOnlineRequestsFormBounds(mOnlineRequestsForm);
-            mOnlineRequestsForm.FormClosed += OnlineRequestsForm_FormClosed;
-            mOnlineWaitingRequestCount = 0;
-            UpdateOnlineRequestPolling();
-            UpdateOnlineRequestBadgeVisibility();
-            mOnlineRequestsForm.Show(this);
-        }
-
-        private void AddOnlineRequestToQueue(OnlineSongRequest request)
-        {
-            if (request == null)
-            {
-                return;
-            }
-
-            AddSongToQueue(request.artist, request.song, request.location, request.singer_name);
-        }
-
-        private void UpdateRequestQrCode()
-        {
-            mVideoWindow.SetRequestQrCodeSettings(mRequestQrCodeEnabled && IsOnlineLoggedIn(), mOnlineRequestUrl, mOnlineHostName);
-        }
-
-        private void OnlineRequestsForm_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            Form closedForm = sender as Form;
-            if (closedForm != null)
-            {
-                SaveOnlineRequestsFormPosition(closedForm);
-            }
-
-            if (sender == mOnlineRequestsForm)
-            {
-                mOnlineRequestsForm.FormClosed -= OnlineRequestsForm_FormClosed;
-                mOnlineRequestsForm = null;
-            }
-
-            UpdateOnlineRequestPolling();
-            BeginRefreshOnlineRequestBadge();
-        }
-
-        private bool IsOnlineRequestsFormOpen()
-        {
-            return mOnlineRequestsForm != null && !mOnlineRequestsForm.IsDisposed;
-        }
-
-        private void OnlineRequestBadgeTimer_Tick(object sender, EventArgs e)
-        {
-            BeginRefreshOnlineRequestBadge();
-        }
-
-        private void UnregisteredReminderTimer_Tick(object sender, EventArgs e)
-        {
-            if (mSoftwareLicenseActivated || mUnregisteredReminderOpen || this.IsDisposed)
-            {
-                return;
-            }
-
-            try
-            {
-                mUnregisteredReminderOpen = true;
-                MessageBox.Show(this, "KaraokeDJ Pro is running in unregistered mode.", "Unregistered Software", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            }
-            finally
-            {
-                mUnregisteredReminderOpen = false;
-            }
-        }
-
-        private void ApplySoftwareLicenseState()
-        {
-            string registeredName = GetSoftwareLicenseRegisteredName();
-
-            if (mLicenseStatusLabel != null)
-            {
-                mLicenseStatusLabel.Text = mSoftwareLicenseActivated
-                    ? "Registered to: " + registeredName
-                    : "Unregistered";
-                mLicenseStatusLabel.ForeColor = mSoftwareLicenseActivated ? Color.ForestGreen : Color.Firebrick;
-            }
-
-            mVideoWindow.SetRegistrationOverlaySettings(mSoftwareLicenseActivated, registeredName);
-            mPreviewVideoWindow.SetRegistrationOverlaySettings(mSoftwareLicenseActivated, registeredName);
-
-            if (mSoftwareLicenseActivated)
-            {
-                mUnregisteredReminderTimer.Stop();
-                return;
-            }
-
-            if (!mUnregisteredReminderTimer.Enabled)
-            {
-                mUnregisteredReminderTimer.Start();
-            }
-        }
-
-        private string GetSoftwareLicenseRegisteredName()
-        {
-            if (!string.IsNullOrWhiteSpace(mSoftwareLicenseRegisteredName))
-            {
-                return mSoftwareLicenseRegisteredName.Trim();
-            }
-
-            return "Licensed User";
-        }
-
-        private void BeginRefreshOnlineRequestBadge()
-        {
-            if (!IsOnlineLoggedIn() || IsOnlineRequestsFormOpen())
-            {
-                UpdateOnlineRequestBadgeVisibility();
-                return;
-            }
-
-            if (!IsHandleCreated || IsDisposed)
-            {
-                return;
-            }
-
-            BeginInvoke(new Action(async () => await RefreshOnlineRequestBadgeAsync()));
-        }
-
-        private async System.Threading.Tasks.Task RefreshOnlineRequestBadgeAsync()
-        {
-            if (mOnlineRequestBadgeRefreshInProgress || !IsOnlineLoggedIn() || IsOnlineRequestsFormOpen())
-            {
-                UpdateOnlineRequestBadgeVisibility();
-                return;
-            }
-
-            mOnlineRequestBadgeRefreshInProgress = true;
-            try
-            {
-                OnlineRequestsResponse response = await CreateOnlineApiClient().GetRequestsAsync(mOnlineAuthToken);
-                if (response.success)
-                {
-                    mOnlineWaitingRequestCount = response.requests == null ? 0 : response.requests.Count;
-                }
-                else
-                {
-                    mOnlineWaitingRequestCount = 0;
-                }
-            }
-            finally
-            {
-                mOnlineRequestBadgeRefreshInProgress = false;
-                if (!IsDisposed)
-                {
-                    UpdateOnlineRequestBadgeVisibility();
-                }
-            }
-        }
-
-        private void UpdateOnlineRequestPolling()
-        {
-            if (IsOnlineLoggedIn() && !IsOnlineRequestsFormOpen())
-            {
-                if (!mOnlineRequestBadgeTimer.Enabled)
-                {
-                    mOnlineRequestBadgeTimer.Start();
-                }
-            }
-            else
-            {
-                mOnlineRequestBadgeTimer.Stop();
-            }
-
-            UpdateOnlineRequestBadgeVisibility();
-        }
-
-        private void UpdateOnlineRequestBadgeVisibility()
-        {
-            if (lblOnlineRequestsBadge == null)
-            {
-                return;
-            }
-
-            bool shouldShow = IsOnlineLoggedIn() && !IsOnlineRequestsFormOpen() && mOnlineWaitingRequestCount > 0;
-            lblOnlineRequestsBadge.Text = mOnlineWaitingRequestCount > 99 ? "99+" : mOnlineWaitingRequestCount.ToString();
-            lblOnlineRequestsBadge.Visible = shouldShow;
-            ApplyOnlineRequestBadgeShape();
-        }
-
-        private void lblOnlineRequestsBadge_Resize(object sender, EventArgs e)
-        {
-            ApplyOnlineRequestBadgeShape();
-        }
-
-        private void ApplyOnlineRequestBadgeShape()
-        {
-            if (lblOnlineRequestsBadge == null || lblOnlineRequestsBadge.Width <= 0 || lblOnlineRequestsBadge.Height <= 0)
-            {
-                return;
-            }
-
-            using (System.Drawing.Drawing2D.GraphicsPath badgePath = new System.Drawing.Drawing2D.GraphicsPath())
-            {
-                badgePath.AddEllipse(0, 0, lblOnlineRequestsBadge.Width - 1, lblOnlineRequestsBadge.Height - 1);
-                Region oldRegion = lblOnlineRequestsBadge.Region;
-                lblOnlineRequestsBadge.Region = new Region(badgePath);
-                if (oldRegion != null)
-                {
-                    oldRegion.Dispose();
-                }
-            }
-        }
-
-        private void Form1_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            StopPlayback();
-            if (IsOnlineRequestsFormOpen())
-            {
-                SaveOnlineRequestsFormPosition(mOnlineRequestsForm);
-                mOnlineRequestsForm.FormClosed -= OnlineRequestsForm_FormClosed;
-                mOnlineRequestsForm.Close();
-                mOnlineRequestsForm = null;
-            }
-            mVideoWindow.AllowClose = true;
-            mPreviewVideoWindow.AllowClose = true;
-            mVideoWindow.Close();
-            mPreviewVideoWindow.Close();
-        }
-
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            SaveMainVideoWindowPosition();
-            if (IsOnlineRequestsFormOpen())
-            {
-                SaveOnlineRequestsFormPosition(mOnlineRequestsForm);
-            }
-            SaveApplicationSetting(AutoPlaySettingKey, chkAutoPlay.Checked ? "1" : "0");
-            SaveApplicationSetting(PreviewVisibleSettingKey, mPreviewVisible ? "1" : "0");
-            SaveApplicationSetting(ShowAllSingersSettingKey, chkShowAllSingers.Checked ? "1" : "0");
-            SaveApplicationSetting(MainVideoMonitorSettingKey, mMainVideoMonitorIndex.ToString());
-            SaveApplicationSetting(MainVideoFullScreenSettingKey, mMainVideoFullScreen ? "1" : "0");
-            SaveApplicationSetting(FadeOutDurationSettingKey, ClampFadeOutDurationMs(mFadeOutDurationMs).ToString());
-            SaveApplicationSetting(IdleOverlayEnabledSettingKey, mIdleOverlayEnabled ? "1" : "0");
-            SaveApplicationSetting(IdleOverlayTextSettingKey, mIdleOverlayText ?? string.Empty);
-            SaveApplicationSetting(IdleOverlayImagePathSettingKey, mIdleOverlayImagePath ?? string.Empty);
-            SaveApplicationSetting(QueueTickerEnabledSettingKey, mQueueTickerEnabled ? "1" : "0");
-            SaveApplicationSetting(QueueTickerSongCountSettingKey, ClampQueueTickerSongCount(mQueueTickerSongCount).ToString());
-            SaveApplicationSetting(RequestQrCodeEnabledSettingKey, mRequestQrCodeEnabled ? "1" : "0");
-            SaveOnlineApplicationSettings();
-            SaveCurrentQueue();
-            mStop = true;
-            mPreviewSyncTimer.Stop();
-            mTrackPositionTimer.Stop();
-            mOnlineRequestBadgeTimer.Stop();
-            mUnregisteredReminderTimer.Stop();
-        }
-
-        private void tsbPlay_Click(object sender, EventArgs e)
-        {
-            RequestPlayback(tbFileName.Text);
-        }
-
-        private async void tsbStop_Click(object sender, EventArgs e)
-        {
-            if (mFadeStopInProgress)
-            {
-                return;
-            }
-
-            try
-            {
-                mFadeStopInProgress = true;
-                mPendingPlaybackFile = null;
-                mPendingPlaybackSongName = string.Empty;
-                mPendingPlaybackArtistName = string.Empty;
-                mPendingPlaybackSingerName = string.Empty;
-                mPendingPlaybackFromQueue = false;
-                mCurrentPlaybackFromQueue = false;
-                mCurrentPlaybackSongName = string.Empty;
-                mCurrentPlaybackArtistName = string.Empty;
-                mCurrentPlaybackSingerName = string.Empty;
-                await StopPlaybackWithFadeAsync();
-            }
-            catch (Exception exception)
-            {
-                MessageBox.Show("Stop failed.\r\n\r\n" + exception.Message);
-            }
-            finally
-            {
-                mPlayInProgress = false;
-                UpdateNowPlayingInfo();
-                UpdateQueueButtons();
-                mFadeStopInProgress = false;
-            }
-        }
-
-        private void tsbPause_Click(object sender, EventArgs e)
-        {
-            Pause();
-        }
-
-        private void nudKey_ValueChanged(object sender, EventArgs e)
-        {
-            AdjustPitch();
-        }
-
-        private void nudtempo_ValueChanged(object sender, EventArgs e)
-        {
-            AdjustTempo();
-        }
-
-        private void tbFileName_TextChanged(object sender, EventArgs e)
-        {
-            UpdateKeyTempoControlsForSelectedFile();
-        }
-
-        private void UpdateKeyTempoControlsForSelectedFile()
-        {
-            bool isMp4 = IsMP4File(tbFileName.Text);
-            SetKeyTempoControlsEnabled(!isMp4 && !mVideoWindow.IsVideoMode);
-        }
-
-        private void SetKeyTempoControlsEnabled(bool enabled)
-        {
-            nudKey.Enabled = enabled;
-            nudtempo.Enabled = enabled;
-        }
-
     }
 }
