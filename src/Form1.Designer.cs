@@ -18,7 +18,7 @@ namespace DorraBex
             this.mHelpDocumentationMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mHelpAboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mLicenseStatusLabel = new System.Windows.Forms.ToolStripLabel();
-            this.Panel1 = new System.Windows.Forms.Panel();
+            this.headerPanel = new System.Windows.Forms.Panel();
             this.headerLayout = new System.Windows.Forms.TableLayoutPanel();
             this.nowPlayingRow = new System.Windows.Forms.TableLayoutPanel();
             this.lblCurrentSinger = new System.Windows.Forms.Label();
@@ -28,13 +28,13 @@ namespace DorraBex
             this.lblTrackTime = new System.Windows.Forms.Label();
             this.transportRow = new System.Windows.Forms.TableLayoutPanel();
             this.transportPanel = new System.Windows.Forms.FlowLayoutPanel();
-            this.ToolStrip1 = new System.Windows.Forms.ToolStrip();
+            this.transportToolStrip = new System.Windows.Forms.ToolStrip();
             this.tsbPlay = new System.Windows.Forms.ToolStripButton();
             this.tsbStop = new System.Windows.Forms.ToolStripButton();
             this.tsbPause = new System.Windows.Forms.ToolStripButton();
-            this.Label2 = new System.Windows.Forms.Label();
+            this.lblKey = new System.Windows.Forms.Label();
             this.nudKey = new System.Windows.Forms.NumericUpDown();
-            this.Label3 = new System.Windows.Forms.Label();
+            this.lblTempo = new System.Windows.Forms.Label();
             this.nudtempo = new System.Windows.Forms.NumericUpDown();
             this.chkAutoPlay = new System.Windows.Forms.CheckBox();
             this.btnHistory = new System.Windows.Forms.Button();
@@ -45,7 +45,7 @@ namespace DorraBex
             this.btBrowse = new System.Windows.Forms.Button();
             this.dbImport = new System.Windows.Forms.Button();
             this.lblCurrentSong = new System.Windows.Forms.Label();
-            this.Panel2 = new System.Windows.Forms.Panel();
+            this.songsPanel = new System.Windows.Forms.Panel();
             this.splitContainerSongs = new System.Windows.Forms.SplitContainer();
             this.splitContainerLibrary = new System.Windows.Forms.SplitContainer();
             this.dgvSingers = new System.Windows.Forms.DataGridView();
@@ -63,7 +63,7 @@ namespace DorraBex
             this.kamikazeFromFullLibraryToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.singersHeader = new System.Windows.Forms.TableLayoutPanel();
             this.chkShowAllSingers = new System.Windows.Forms.CheckBox();
-            this.DataGridView1 = new System.Windows.Forms.DataGridView();
+            this.dgvSongLibrary = new System.Windows.Forms.DataGridView();
             this.id = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.artist = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.song = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -95,22 +95,22 @@ namespace DorraBex
             this.mLocateSongMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mSongLibrarySeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.mRemoveSongFromDatabaseMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.OpenFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.Timer1 = new System.Windows.Forms.Timer(this.components);
             this.checkForUpdatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mRootLayout.SuspendLayout();
             this.mMainMenu.SuspendLayout();
-            this.Panel1.SuspendLayout();
+            this.headerPanel.SuspendLayout();
             this.headerLayout.SuspendLayout();
             this.nowPlayingRow.SuspendLayout();
             this.seekRow.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.trbTrackPosition)).BeginInit();
             this.transportRow.SuspendLayout();
             this.transportPanel.SuspendLayout();
-            this.ToolStrip1.SuspendLayout();
+            this.transportToolStrip.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudKey)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudtempo)).BeginInit();
-            this.Panel2.SuspendLayout();
+            this.songsPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainerSongs)).BeginInit();
             this.splitContainerSongs.Panel1.SuspendLayout();
             this.splitContainerSongs.Panel2.SuspendLayout();
@@ -122,7 +122,7 @@ namespace DorraBex
             ((System.ComponentModel.ISupportInitialize)(this.dgvSingers)).BeginInit();
             this.mSingerContextMenu.SuspendLayout();
             this.singersHeader.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.DataGridView1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSongLibrary)).BeginInit();
             this.mSongLibraryContextMenu.SuspendLayout();
             this.librarySearchPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dgvSongQueue)).BeginInit();
@@ -136,8 +136,8 @@ namespace DorraBex
             this.mRootLayout.ColumnCount = 1;
             this.mRootLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.mRootLayout.Controls.Add(this.mMainMenu, 0, 0);
-            this.mRootLayout.Controls.Add(this.Panel1, 0, 1);
-            this.mRootLayout.Controls.Add(this.Panel2, 0, 2);
+            this.mRootLayout.Controls.Add(this.headerPanel, 0, 1);
+            this.mRootLayout.Controls.Add(this.songsPanel, 0, 2);
             this.mRootLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.mRootLayout.Location = new System.Drawing.Point(0, 0);
             this.mRootLayout.Margin = new System.Windows.Forms.Padding(0);
@@ -235,20 +235,20 @@ namespace DorraBex
             this.mLicenseStatusLabel.Size = new System.Drawing.Size(81, 17);
             this.mLicenseStatusLabel.Text = "Unregistered";
             // 
-            // Panel1
+            // headerPanel
             // 
-            this.Panel1.Controls.Add(this.headerLayout);
-            this.Panel1.Controls.Add(this.tbFileName);
-            this.Panel1.Controls.Add(this.btBrowse);
-            this.Panel1.Controls.Add(this.dbImport);
-            this.Panel1.Controls.Add(this.lblCurrentSong);
-            this.Panel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.Panel1.Location = new System.Drawing.Point(0, 24);
-            this.Panel1.Margin = new System.Windows.Forms.Padding(0);
-            this.Panel1.Name = "Panel1";
-            this.Panel1.Padding = new System.Windows.Forms.Padding(14, 12, 14, 12);
-            this.Panel1.Size = new System.Drawing.Size(960, 150);
-            this.Panel1.TabIndex = 1;
+            this.headerPanel.Controls.Add(this.headerLayout);
+            this.headerPanel.Controls.Add(this.tbFileName);
+            this.headerPanel.Controls.Add(this.btBrowse);
+            this.headerPanel.Controls.Add(this.dbImport);
+            this.headerPanel.Controls.Add(this.lblCurrentSong);
+            this.headerPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.headerPanel.Location = new System.Drawing.Point(0, 24);
+            this.headerPanel.Margin = new System.Windows.Forms.Padding(0);
+            this.headerPanel.Name = "headerPanel";
+            this.headerPanel.Padding = new System.Windows.Forms.Padding(14, 12, 14, 12);
+            this.headerPanel.Size = new System.Drawing.Size(960, 150);
+            this.headerPanel.TabIndex = 1;
             // 
             // headerLayout
             // 
@@ -367,10 +367,10 @@ namespace DorraBex
             // 
             // transportPanel
             // 
-            this.transportPanel.Controls.Add(this.ToolStrip1);
-            this.transportPanel.Controls.Add(this.Label2);
+            this.transportPanel.Controls.Add(this.transportToolStrip);
+            this.transportPanel.Controls.Add(this.lblKey);
             this.transportPanel.Controls.Add(this.nudKey);
-            this.transportPanel.Controls.Add(this.Label3);
+            this.transportPanel.Controls.Add(this.lblTempo);
             this.transportPanel.Controls.Add(this.nudtempo);
             this.transportPanel.Controls.Add(this.chkAutoPlay);
             this.transportPanel.Controls.Add(this.btnHistory);
@@ -385,23 +385,23 @@ namespace DorraBex
             this.transportPanel.TabIndex = 0;
             this.transportPanel.WrapContents = false;
             // 
-            // ToolStrip1
+            // transportToolStrip
             // 
-            this.ToolStrip1.AutoSize = false;
-            this.ToolStrip1.Dock = System.Windows.Forms.DockStyle.None;
-            this.ToolStrip1.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
-            this.ToolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.transportToolStrip.AutoSize = false;
+            this.transportToolStrip.Dock = System.Windows.Forms.DockStyle.None;
+            this.transportToolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
+            this.transportToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsbPlay,
             this.tsbStop,
             this.tsbPause});
-            this.ToolStrip1.Location = new System.Drawing.Point(0, 4);
-            this.ToolStrip1.Margin = new System.Windows.Forms.Padding(0, 4, 14, 0);
-            this.ToolStrip1.Name = "ToolStrip1";
-            this.ToolStrip1.Padding = new System.Windows.Forms.Padding(4, 2, 4, 2);
-            this.ToolStrip1.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
-            this.ToolStrip1.Size = new System.Drawing.Size(185, 36);
-            this.ToolStrip1.TabIndex = 0;
-            this.ToolStrip1.Text = "Transport";
+            this.transportToolStrip.Location = new System.Drawing.Point(0, 4);
+            this.transportToolStrip.Margin = new System.Windows.Forms.Padding(0, 4, 14, 0);
+            this.transportToolStrip.Name = "transportToolStrip";
+            this.transportToolStrip.Padding = new System.Windows.Forms.Padding(4, 2, 4, 2);
+            this.transportToolStrip.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
+            this.transportToolStrip.Size = new System.Drawing.Size(185, 36);
+            this.transportToolStrip.TabIndex = 0;
+            this.transportToolStrip.Text = "Transport";
             // 
             // tsbPlay
             // 
@@ -430,15 +430,15 @@ namespace DorraBex
             this.tsbPause.Size = new System.Drawing.Size(23, 29);
             this.tsbPause.Text = "Pause";
             // 
-            // Label2
+            // lblKey
             // 
-            this.Label2.Location = new System.Drawing.Point(199, 8);
-            this.Label2.Margin = new System.Windows.Forms.Padding(0, 8, 0, 0);
-            this.Label2.Name = "Label2";
-            this.Label2.Size = new System.Drawing.Size(30, 30);
-            this.Label2.TabIndex = 1;
-            this.Label2.Text = "Key";
-            this.Label2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.lblKey.Location = new System.Drawing.Point(199, 8);
+            this.lblKey.Margin = new System.Windows.Forms.Padding(0, 8, 0, 0);
+            this.lblKey.Name = "lblKey";
+            this.lblKey.Size = new System.Drawing.Size(30, 30);
+            this.lblKey.TabIndex = 1;
+            this.lblKey.Text = "Key";
+            this.lblKey.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // nudKey
             // 
@@ -458,15 +458,15 @@ namespace DorraBex
             this.nudKey.Size = new System.Drawing.Size(56, 23);
             this.nudKey.TabIndex = 2;
             // 
-            // Label3
+            // lblTempo
             // 
-            this.Label3.Location = new System.Drawing.Point(301, 8);
-            this.Label3.Margin = new System.Windows.Forms.Padding(12, 8, 0, 0);
-            this.Label3.Name = "Label3";
-            this.Label3.Size = new System.Drawing.Size(50, 30);
-            this.Label3.TabIndex = 3;
-            this.Label3.Text = "Tempo";
-            this.Label3.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.lblTempo.Location = new System.Drawing.Point(301, 8);
+            this.lblTempo.Margin = new System.Windows.Forms.Padding(12, 8, 0, 0);
+            this.lblTempo.Name = "lblTempo";
+            this.lblTempo.Size = new System.Drawing.Size(50, 30);
+            this.lblTempo.TabIndex = 3;
+            this.lblTempo.Text = "Tempo";
+            this.lblTempo.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // nudtempo
             // 
@@ -577,16 +577,16 @@ namespace DorraBex
             this.lblCurrentSong.TabIndex = 13;
             this.lblCurrentSong.Visible = false;
             // 
-            // Panel2
+            // songsPanel
             // 
-            this.Panel2.Controls.Add(this.splitContainerSongs);
-            this.Panel2.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.Panel2.Location = new System.Drawing.Point(0, 174);
-            this.Panel2.Margin = new System.Windows.Forms.Padding(0);
-            this.Panel2.Name = "Panel2";
-            this.Panel2.Padding = new System.Windows.Forms.Padding(14, 10, 14, 14);
-            this.Panel2.Size = new System.Drawing.Size(960, 367);
-            this.Panel2.TabIndex = 2;
+            this.songsPanel.Controls.Add(this.splitContainerSongs);
+            this.songsPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.songsPanel.Location = new System.Drawing.Point(0, 174);
+            this.songsPanel.Margin = new System.Windows.Forms.Padding(0);
+            this.songsPanel.Name = "songsPanel";
+            this.songsPanel.Padding = new System.Windows.Forms.Padding(14, 10, 14, 14);
+            this.songsPanel.Size = new System.Drawing.Size(960, 367);
+            this.songsPanel.TabIndex = 2;
             // 
             // splitContainerSongs
             // 
@@ -622,7 +622,7 @@ namespace DorraBex
             // 
             // splitContainerLibrary.Panel2
             // 
-            this.splitContainerLibrary.Panel2.Controls.Add(this.DataGridView1);
+            this.splitContainerLibrary.Panel2.Controls.Add(this.dgvSongLibrary);
             this.splitContainerLibrary.Panel2.Controls.Add(this.mSongLibraryLabel);
             this.splitContainerLibrary.Panel2.Controls.Add(this.librarySearchPanel);
             this.splitContainerLibrary.Size = new System.Drawing.Size(578, 343);
@@ -768,29 +768,29 @@ namespace DorraBex
             this.chkShowAllSingers.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.chkShowAllSingers.UseVisualStyleBackColor = true;
             // 
-            // DataGridView1
+            // dgvSongLibrary
             // 
-            this.DataGridView1.AllowUserToAddRows = false;
-            this.DataGridView1.AllowUserToDeleteRows = false;
-            this.DataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            this.DataGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.dgvSongLibrary.AllowUserToAddRows = false;
+            this.dgvSongLibrary.AllowUserToDeleteRows = false;
+            this.dgvSongLibrary.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvSongLibrary.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.id,
             this.artist,
             this.song,
             this.discid,
             this.location});
-            this.DataGridView1.ContextMenuStrip = this.mSongLibraryContextMenu;
-            this.DataGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.DataGridView1.Location = new System.Drawing.Point(0, 76);
-            this.DataGridView1.MultiSelect = false;
-            this.DataGridView1.Name = "DataGridView1";
-            this.DataGridView1.ReadOnly = true;
-            this.DataGridView1.RowHeadersVisible = false;
-            this.DataGridView1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.DataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.DataGridView1.ShowCellToolTips = false;
-            this.DataGridView1.Size = new System.Drawing.Size(387, 267);
-            this.DataGridView1.TabIndex = 2;
+            this.dgvSongLibrary.ContextMenuStrip = this.mSongLibraryContextMenu;
+            this.dgvSongLibrary.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvSongLibrary.Location = new System.Drawing.Point(0, 76);
+            this.dgvSongLibrary.MultiSelect = false;
+            this.dgvSongLibrary.Name = "dgvSongLibrary";
+            this.dgvSongLibrary.ReadOnly = true;
+            this.dgvSongLibrary.RowHeadersVisible = false;
+            this.dgvSongLibrary.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.dgvSongLibrary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvSongLibrary.ShowCellToolTips = false;
+            this.dgvSongLibrary.Size = new System.Drawing.Size(387, 267);
+            this.dgvSongLibrary.TabIndex = 2;
             // 
             // id
             // 
@@ -1076,9 +1076,9 @@ namespace DorraBex
             this.mRemoveSongFromDatabaseMenuItem.Size = new System.Drawing.Size(236, 22);
             this.mRemoveSongFromDatabaseMenuItem.Text = "Remove Song from Database...";
             // 
-            // OpenFileDialog1
+            // openFileDialog
             // 
-            this.OpenFileDialog1.FileName = "OpenFileDialog1";
+            this.openFileDialog.FileName = "OpenFileDialog1";
             // 
             // Timer1
             // 
@@ -1107,8 +1107,8 @@ namespace DorraBex
             this.mRootLayout.PerformLayout();
             this.mMainMenu.ResumeLayout(false);
             this.mMainMenu.PerformLayout();
-            this.Panel1.ResumeLayout(false);
-            this.Panel1.PerformLayout();
+            this.headerPanel.ResumeLayout(false);
+            this.headerPanel.PerformLayout();
             this.headerLayout.ResumeLayout(false);
             this.nowPlayingRow.ResumeLayout(false);
             this.seekRow.ResumeLayout(false);
@@ -1116,11 +1116,11 @@ namespace DorraBex
             ((System.ComponentModel.ISupportInitialize)(this.trbTrackPosition)).EndInit();
             this.transportRow.ResumeLayout(false);
             this.transportPanel.ResumeLayout(false);
-            this.ToolStrip1.ResumeLayout(false);
-            this.ToolStrip1.PerformLayout();
+            this.transportToolStrip.ResumeLayout(false);
+            this.transportToolStrip.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudKey)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudtempo)).EndInit();
-            this.Panel2.ResumeLayout(false);
+            this.songsPanel.ResumeLayout(false);
             this.splitContainerSongs.Panel1.ResumeLayout(false);
             this.splitContainerSongs.Panel2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.splitContainerSongs)).EndInit();
@@ -1132,7 +1132,7 @@ namespace DorraBex
             ((System.ComponentModel.ISupportInitialize)(this.dgvSingers)).EndInit();
             this.mSingerContextMenu.ResumeLayout(false);
             this.singersHeader.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.DataGridView1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvSongLibrary)).EndInit();
             this.mSongLibraryContextMenu.ResumeLayout(false);
             this.librarySearchPanel.ResumeLayout(false);
             this.librarySearchPanel.PerformLayout();

@@ -90,7 +90,7 @@ namespace DorraBex
         }
 
         private void EnsureBassInitialized() {
-            if (mBassInitalized) {
+            if (mBassInitialized) {
                 return;
             }
 
@@ -101,7 +101,7 @@ namespace DorraBex
                 );
             }
 
-            mBassInitalized = true;
+            mBassInitialized = true;
         }
 
         /// <summary>
@@ -113,14 +113,14 @@ namespace DorraBex
                 if (mMP3Stream != 0) {
                     Bass.BASS_StreamFree(mMP3Stream);
                 }
-                if (mBassInitalized) {
+                if (mBassInitialized) {
                     Bass.BASS_Stop();
                     Bass.BASS_Free();
                 }
             }
             finally {
                 mMP3Stream = 0;
-                mBassInitalized = false;
+                mBassInitialized = false;
             }
         }
 
@@ -200,14 +200,14 @@ namespace DorraBex
         /// slide cannot start, the volume drops to 0 at once.
         /// </summary>
         private async Task FadeOutBassAsync(int fadeOutDurationMs) {
-            int mixerStream = mMP3Stream;
-            if (mixerStream == 0) {
+            int tempoStream = mMP3Stream;
+            if (tempoStream == 0) {
                 return;
             }
 
             try {
-                if (!Bass.BASS_ChannelSlideAttribute(mixerStream, BASSAttribute.BASS_ATTRIB_VOL, 0.0f, fadeOutDurationMs)) {
-                    Bass.BASS_ChannelSetAttribute(mixerStream, BASSAttribute.BASS_ATTRIB_VOL, 0.0f);
+                if (!Bass.BASS_ChannelSlideAttribute(tempoStream, BASSAttribute.BASS_ATTRIB_VOL, 0.0f, fadeOutDurationMs)) {
+                    Bass.BASS_ChannelSetAttribute(tempoStream, BASSAttribute.BASS_ATTRIB_VOL, 0.0f);
                 }
             }
             catch {

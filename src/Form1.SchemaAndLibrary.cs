@@ -313,10 +313,10 @@ namespace DorraBex
 
         private void BrowseCDGZip()
         {
-            OpenFileDialog1.Filter = "Karaoke Files (*.zip, *.cdg, *.mp4)|*.zip;*.cdg;*.mp4|All Files (*.*)|*.*";
-            if (OpenFileDialog1.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            openFileDialog.Filter = "Karaoke Files (*.zip, *.cdg, *.mp4)|*.zip;*.cdg;*.mp4|All Files (*.*)|*.*";
+            if (openFileDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
-                tbFileName.Text = OpenFileDialog1.FileName;
+                tbFileName.Text = openFileDialog.FileName;
             }
         }
 
@@ -607,10 +607,10 @@ namespace DorraBex
                 using (SQLiteDataReader reader = command.ExecuteReader()) {
                     // Rows are cleared only after the query has run, so a failing query leaves the
                     // previous list in place.
-                    DataGridView1.Rows.Clear();
-                    DataGridView1.ClearSelection();
+                    dgvSongLibrary.Rows.Clear();
+                    dgvSongLibrary.ClearSelection();
                     while (reader.Read()) {
-                        DataGridView1.Rows.Add(
+                        dgvSongLibrary.Rows.Add(
                             reader["id"],
                             reader["artist"],
                             reader["song"],
@@ -724,12 +724,12 @@ namespace DorraBex
             }
         }
 
-        private void DataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e) {
-            if (e.RowIndex < 0 || e.RowIndex >= DataGridView1.Rows.Count) {
+        private void dgvSongLibrary_CellDoubleClick(object sender, DataGridViewCellEventArgs e) {
+            if (e.RowIndex < 0 || e.RowIndex >= dgvSongLibrary.Rows.Count) {
                 return;
             }
 
-            DataGridViewRow row = DataGridView1.Rows[e.RowIndex];
+            DataGridViewRow row = dgvSongLibrary.Rows[e.RowIndex];
             if (row.Cells[2].Value == null) {
                 return;
             }
@@ -740,19 +740,19 @@ namespace DorraBex
             // A queued song is assigned to a singer only while a singer filter is active.
             string singer = mSelectedSingerId > 0 ? mSelectedSingerName : string.Empty;
 
-            DataGridView1.CurrentCell = row.Cells[1];
-            DataGridView1.Focus();
+            dgvSongLibrary.CurrentCell = row.Cells[1];
+            dgvSongLibrary.Focus();
             AddSongToQueue(artist, song, location, singer);
         }
 
-        private void DataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e) {
-            if (e.Button != MouseButtons.Right || e.RowIndex < 0 || e.RowIndex >= DataGridView1.Rows.Count) {
+        private void dgvSongLibrary_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e) {
+            if (e.Button != MouseButtons.Right || e.RowIndex < 0 || e.RowIndex >= dgvSongLibrary.Rows.Count) {
                 return;
             }
 
-            DataGridView1.ClearSelection();
-            DataGridView1.Rows[e.RowIndex].Selected = true;
-            DataGridView1.CurrentCell = DataGridView1.Rows[e.RowIndex].Cells[1];
+            dgvSongLibrary.ClearSelection();
+            dgvSongLibrary.Rows[e.RowIndex].Selected = true;
+            dgvSongLibrary.CurrentCell = dgvSongLibrary.Rows[e.RowIndex].Cells[1];
         }
 
         private void dgvSongQueue_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e) {
@@ -765,7 +765,7 @@ namespace DorraBex
             dgvSongQueue.CurrentCell = dgvSongQueue.Rows[e.RowIndex].Cells[0];
         }
 
-        private void DataGridView1_SortCompare(object sender, DataGridViewSortCompareEventArgs e) {
+        private void dgvSongLibrary_SortCompare(object sender, DataGridViewSortCompareEventArgs e) {
             string value1 = e.CellValue1 == null ? string.Empty : e.CellValue1.ToString();
             string value2 = e.CellValue2 == null ? string.Empty : e.CellValue2.ToString();
 
@@ -888,7 +888,7 @@ namespace DorraBex
         }
 
         private DataGridViewRow GetSelectedSongRow() {
-            return GetSelectedRow(DataGridView1);
+            return GetSelectedRow(dgvSongLibrary);
         }
 
         /// <summary>

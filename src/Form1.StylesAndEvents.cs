@@ -73,7 +73,7 @@ namespace DorraBex
             lblSongQueue.Padding = new Padding(8, 0, 0, 0);
             lblSongQueue.TextAlign = ContentAlignment.MiddleLeft;
 
-            StyleGrid(DataGridView1, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
+            StyleGrid(dgvSongLibrary, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
             StyleGrid(dgvSongQueue, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
             StyleGrid(dgvSingers, gridBack, panelBackAlt, borderColor, textColor, mutedText, accent);
 
@@ -180,7 +180,7 @@ namespace DorraBex
 
         private void StyleTransportToolStrip(Color backColor, Color foreColor, Color accent)
         {
-            ToolStrip1.ImageScalingSize = new Size(18, 18);
+            transportToolStrip.ImageScalingSize = new Size(18, 18);
             StyleTransportButton(tsbPlay, "Play", foreColor, accent);
             StyleTransportButton(tsbStop, "Stop", foreColor, accent);
             StyleTransportButton(tsbPause, "Pause", foreColor, accent);
@@ -245,7 +245,7 @@ namespace DorraBex
                     throw new InvalidOperationException($"BASS_Init failed: {error}");
                 }
 
-                mBassInitalized = true;
+                mBassInitialized = true;
             }
             catch (Exception exception)
             {

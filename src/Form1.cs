@@ -132,7 +132,7 @@ namespace DorraBex
 		private readonly System.Windows.Forms.Timer mTrackPositionTimer = new System.Windows.Forms.Timer();
 		private readonly System.Windows.Forms.Timer mOnlineRequestBadgeTimer = new System.Windows.Forms.Timer();
 		private readonly System.Windows.Forms.Timer mUnregisteredReminderTimer = new System.Windows.Forms.Timer();
-		private bool mBassInitalized;
+		private bool mBassInitialized;
 		private readonly string[] mCommandLineArgs;
 		private int mSelectedSingerId;
 		private bool mLoadingSingers;
@@ -153,7 +153,7 @@ namespace DorraBex
 		internal ToolStripMenuItem mHelpDocumentationMenuItem;
 		internal ToolStripMenuItem mHelpAboutMenuItem;
 		internal ToolStripLabel mLicenseStatusLabel;
-		internal Panel Panel1;
+		internal Panel headerPanel;
 		internal TableLayoutPanel headerLayout;
 		internal TableLayoutPanel nowPlayingRow;
 		internal Label lblCurrentSinger;
@@ -163,13 +163,13 @@ namespace DorraBex
 		internal Label lblTrackTime;
 		internal TableLayoutPanel transportRow;
 		internal FlowLayoutPanel transportPanel;
-		internal ToolStrip ToolStrip1;
+		internal ToolStrip transportToolStrip;
 		internal ToolStripButton tsbPlay;
 		internal ToolStripButton tsbStop;
 		internal ToolStripButton tsbPause;
-		internal Label Label2;
+		internal Label lblKey;
 		internal NumericUpDown nudKey;
-		internal Label Label3;
+		internal Label lblTempo;
 		internal NumericUpDown nudtempo;
 		internal CheckBox chkAutoPlay;
 		internal Button btnHistory;
@@ -180,7 +180,7 @@ namespace DorraBex
 		internal Button btBrowse;
 		internal Button dbImport;
 		internal Label lblCurrentSong;
-		internal Panel Panel2;
+		internal Panel songsPanel;
 		internal SplitContainer splitContainerSongs;
 		internal SplitContainer splitContainerLibrary;
 		internal DataGridView dgvSingers;
@@ -189,7 +189,7 @@ namespace DorraBex
 		internal DataGridViewTextBoxColumn singerHiddenColumn;
 		internal TableLayoutPanel singersHeader;
 		internal CheckBox chkShowAllSingers;
-		internal DataGridView DataGridView1;
+		internal DataGridView dgvSongLibrary;
 		internal DataGridViewTextBoxColumn id;
 		internal DataGridViewTextBoxColumn artist;
 		internal DataGridViewTextBoxColumn song;
@@ -211,7 +211,7 @@ namespace DorraBex
 		internal Button btnQueueMoveDown;
 		internal Button btnQueueRemove;
 		internal Label lblSongQueue;
-		internal OpenFileDialog OpenFileDialog1;
+		internal OpenFileDialog openFileDialog;
 		internal System.Windows.Forms.Timer Timer1;
 		internal ContextMenuStrip mSongLibraryContextMenu;
 		internal ToolStripMenuItem mEditSongMenuItem;
@@ -287,9 +287,9 @@ namespace DorraBex
 			nudtempo.ValueChanged += nudtempo_ValueChanged;
 			tbFileName.TextChanged += tbFileName_TextChanged;
 
-			DataGridView1.CellDoubleClick += DataGridView1_CellDoubleClick;
-			DataGridView1.CellMouseDown += DataGridView1_CellMouseDown;
-			DataGridView1.SortCompare += DataGridView1_SortCompare;
+			dgvSongLibrary.CellDoubleClick += dgvSongLibrary_CellDoubleClick;
+			dgvSongLibrary.CellMouseDown += dgvSongLibrary_CellMouseDown;
+			dgvSongLibrary.SortCompare += dgvSongLibrary_SortCompare;
 			SearchButton.Click += SearchButton_Click;
 			SearchBox.KeyDown += SearchBox_KeyDown;
 			chkAutoPlay.CheckedChanged += chkAutoPlay_CheckedChanged;
@@ -311,7 +311,7 @@ namespace DorraBex
 			mEditSongMenuItem.Click += EditSongMenuItem_Click;
 			mAddSongToSingerMenuItem.Click += AddSongToSingerMenuItem_Click;
 			mRemoveSongFromSingerMenuItem.Click += RemoveSongFromSingerMenuItem_Click;
-			DataGridView1.ContextMenuStrip = mSongLibraryContextMenu;
+			dgvSongLibrary.ContextMenuStrip = mSongLibraryContextMenu;
 
 			mSongQueueContextMenu.Opening += SongQueueContextMenu_Opening;
 			mEditQueueSingerMenuItem.Click += EditQueueSingerMenuItem_Click;
@@ -374,8 +374,8 @@ namespace DorraBex
 			// Layout is suspended on the form and the main containers so the many property changes
 			// below cause one layout pass instead of one per change.
 			SuspendLayout();
-			Panel1.SuspendLayout();
-			Panel2.SuspendLayout();
+			headerPanel.SuspendLayout();
+			songsPanel.SuspendLayout();
 			PanelQueueButtons.SuspendLayout();
 			splitContainerSongs.SuspendLayout();
 			try
@@ -395,8 +395,8 @@ namespace DorraBex
 				mRootLayout.BackColor = formBack;
 				mMainMenu.BackColor = panelBack;
 				mMainMenu.ForeColor = textColor;
-				Panel1.BackColor = panelBack;
-				Panel2.BackColor = formBack;
+				headerPanel.BackColor = panelBack;
+				songsPanel.BackColor = formBack;
 
 				ApplyHeaderLayout(panelBack, panelBackAlt, fieldBack, borderColor, textColor, mutedText, accent, accentAlt, warning);
 				ApplyGridLayout(gridBack, panelBack, panelBackAlt, fieldBack, borderColor, textColor, mutedText, accent);
@@ -406,8 +406,8 @@ namespace DorraBex
 			{
 				splitContainerSongs.ResumeLayout(false);
 				PanelQueueButtons.ResumeLayout(false);
-				Panel2.ResumeLayout(false);
-				Panel1.ResumeLayout(false);
+				songsPanel.ResumeLayout(false);
+				headerPanel.ResumeLayout(false);
 				ResumeLayout(false);
 			}
 		}
@@ -443,26 +443,26 @@ namespace DorraBex
 			StyleTransportToolStrip(panelBack, textColor, accent);
 			// AutoSize must be off, or the strip recomputes its size and ignores the 205x36 set
 			// below.
-			ToolStrip1.AutoSize = false;
-			ToolStrip1.BackColor = panelBack;
-			ToolStrip1.Dock = DockStyle.None;
-			ToolStrip1.ForeColor = textColor;
-			ToolStrip1.GripStyle = ToolStripGripStyle.Hidden;
-			ToolStrip1.Margin = new Padding(0, 4, 14, 0);
-			ToolStrip1.Padding = new Padding(4, 2, 4, 2);
-			ToolStrip1.RenderMode = ToolStripRenderMode.Professional;
-			ToolStrip1.Size = new Size(205, 36);
+			transportToolStrip.AutoSize = false;
+			transportToolStrip.BackColor = panelBack;
+			transportToolStrip.Dock = DockStyle.None;
+			transportToolStrip.ForeColor = textColor;
+			transportToolStrip.GripStyle = ToolStripGripStyle.Hidden;
+			transportToolStrip.Margin = new Padding(0, 4, 14, 0);
+			transportToolStrip.Padding = new Padding(4, 2, 4, 2);
+			transportToolStrip.RenderMode = ToolStripRenderMode.Professional;
+			transportToolStrip.Size = new Size(205, 36);
 
-			StyleLabel(Label2, mutedText);
-			StyleLabel(Label3, mutedText);
-			Label2.TextAlign = ContentAlignment.MiddleLeft;
-			Label3.TextAlign = ContentAlignment.MiddleLeft;
-			Label2.Size = new Size(30, 30);
-			Label3.Size = new Size(50, 30);
-			Label2.Margin = new Padding(0, 8, 0, 0);
-			// Label3 gets a 12-pixel left margin so the tempo caption sits apart from the key
+			StyleLabel(lblKey, mutedText);
+			StyleLabel(lblTempo, mutedText);
+			lblKey.TextAlign = ContentAlignment.MiddleLeft;
+			lblTempo.TextAlign = ContentAlignment.MiddleLeft;
+			lblKey.Size = new Size(30, 30);
+			lblTempo.Size = new Size(50, 30);
+			lblKey.Margin = new Padding(0, 8, 0, 0);
+			// lblTempo gets a 12-pixel left margin so the tempo caption sits apart from the key
 			// field before it.
-			Label3.Margin = new Padding(12, 8, 0, 0);
+			lblTempo.Margin = new Padding(12, 8, 0, 0);
 
 			StyleNumericUpDown(nudKey, fieldBack, textColor);
 			StyleNumericUpDown(nudtempo, fieldBack, textColor);

@@ -6,12 +6,12 @@ namespace DorraBex
         internal System.Windows.Forms.Button ImportMusic;
         internal System.Windows.Forms.TextBox tbFileName;
         internal System.Windows.Forms.Button btBrowse;
-        internal System.Windows.Forms.FolderBrowserDialog FolderBrowserDialog1;
+        internal System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
         internal System.Windows.Forms.Label lblFolder;
         internal System.Windows.Forms.Label lblImportStatus;
         internal System.Windows.Forms.ProgressBar progressImport;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label lblTitle;
+        private System.Windows.Forms.Label lblRequirements;
 
         protected override void Dispose(bool disposing)
         {
@@ -34,12 +34,12 @@ namespace DorraBex
             this.ImportMusic = new System.Windows.Forms.Button();
             this.tbFileName = new System.Windows.Forms.TextBox();
             this.btBrowse = new System.Windows.Forms.Button();
-            this.FolderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
+            this.folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.lblFolder = new System.Windows.Forms.Label();
             this.lblImportStatus = new System.Windows.Forms.Label();
             this.progressImport = new System.Windows.Forms.ProgressBar();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lblTitle = new System.Windows.Forms.Label();
+            this.lblRequirements = new System.Windows.Forms.Label();
             this.SuspendLayout();
             //
             // ImportMusic
@@ -93,33 +93,33 @@ namespace DorraBex
             this.progressImport.Size = new System.Drawing.Size(380, 27);
             this.progressImport.TabIndex = 6;
             //
-            // label1
+            // lblTitle
             //
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.Location = new System.Drawing.Point(30, 19);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(115, 24);
-            this.label1.TabIndex = 7;
-            this.label1.Text = "Import Data";
+            this.lblTitle.AutoSize = true;
+            this.lblTitle.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblTitle.Location = new System.Drawing.Point(30, 19);
+            this.lblTitle.Name = "lblTitle";
+            this.lblTitle.Size = new System.Drawing.Size(115, 24);
+            this.lblTitle.TabIndex = 7;
+            this.lblTitle.Text = "Import Data";
             //
-            // label2
+            // lblRequirements
             //
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label2.Location = new System.Drawing.Point(259, 19);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(252, 96);
-            this.label2.TabIndex = 8;
-            this.label2.Text = "File Requirements:\r\n\r\nArtist - Song Title\r\nDisID - Artist - Song Title\r\n\r\nMust be in CDG/MP3 or MP4 video format";
+            this.lblRequirements.AutoSize = true;
+            this.lblRequirements.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblRequirements.Location = new System.Drawing.Point(259, 19);
+            this.lblRequirements.Name = "lblRequirements";
+            this.lblRequirements.Size = new System.Drawing.Size(252, 96);
+            this.lblRequirements.TabIndex = 8;
+            this.lblRequirements.Text = "File Requirements:\r\n\r\nArtist - Song Title\r\nDisID - Artist - Song Title\r\n\r\nMust be in CDG/MP3 or MP4 video format";
             //
             // Import
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(538, 285);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lblRequirements);
+            this.Controls.Add(this.lblTitle);
             this.Controls.Add(this.progressImport);
             this.Controls.Add(this.lblImportStatus);
             this.Controls.Add(this.lblFolder);

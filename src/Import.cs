@@ -192,12 +192,12 @@ namespace DorraBex
         }
         private void btBrowse_Click(object sender, EventArgs e)
         {
-            if (FolderBrowserDialog1.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }
 
-            tbFileName.Text = FolderBrowserDialog1.SelectedPath;
+            tbFileName.Text = folderBrowserDialog.SelectedPath;
             progressImport.Value = 0;
             SetImportStatus("Ready to import.");
         }

@@ -3,9 +3,9 @@ namespace DorraBex
     partial class LoadingForm
     {
         private System.ComponentModel.IContainer components = null;
-        internal System.Windows.Forms.ProgressBar ProgressBar1;
-        internal System.Windows.Forms.Label Label1;
-        internal System.Windows.Forms.Label Label2;
+        internal System.Windows.Forms.ProgressBar progressLoading;
+        internal System.Windows.Forms.Label lblStatus;
+        internal System.Windows.Forms.Label lblDetail;
 
         protected override void Dispose(bool disposing)
         {
@@ -24,37 +24,37 @@ namespace DorraBex
 
         private void InitializeComponent()
         {
-            this.ProgressBar1 = new System.Windows.Forms.ProgressBar();
-            this.Label1 = new System.Windows.Forms.Label();
-            this.Label2 = new System.Windows.Forms.Label();
+            this.progressLoading = new System.Windows.Forms.ProgressBar();
+            this.lblStatus = new System.Windows.Forms.Label();
+            this.lblDetail = new System.Windows.Forms.Label();
             this.SuspendLayout();
             //
-            // ProgressBar1
+            // progressLoading
             //
-            this.ProgressBar1.Location = new System.Drawing.Point(40, 86);
-            this.ProgressBar1.Name = "ProgressBar1";
-            this.ProgressBar1.Size = new System.Drawing.Size(420, 18);
-            this.ProgressBar1.TabIndex = 0;
+            this.progressLoading.Location = new System.Drawing.Point(40, 86);
+            this.progressLoading.Name = "progressLoading";
+            this.progressLoading.Size = new System.Drawing.Size(420, 18);
+            this.progressLoading.TabIndex = 0;
             //
-            // Label1
+            // lblStatus
             //
-            this.Label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 20.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.Label1.Location = new System.Drawing.Point(28, 24);
-            this.Label1.Name = "Label1";
-            this.Label1.Size = new System.Drawing.Size(444, 36);
-            this.Label1.TabIndex = 1;
-            this.Label1.Text = "Loading karaoke files...";
-            this.Label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblStatus.Font = new System.Drawing.Font("Microsoft Sans Serif", 20.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblStatus.Location = new System.Drawing.Point(28, 24);
+            this.lblStatus.Name = "lblStatus";
+            this.lblStatus.Size = new System.Drawing.Size(444, 36);
+            this.lblStatus.TabIndex = 1;
+            this.lblStatus.Text = "Loading karaoke files...";
+            this.lblStatus.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             //
-            // Label2
+            // lblDetail
             //
-            this.Label2.BackColor = System.Drawing.Color.FromArgb(255, 255, 128);
-            this.Label2.Location = new System.Drawing.Point(28, 112);
-            this.Label2.Name = "Label2";
-            this.Label2.Size = new System.Drawing.Size(444, 22);
-            this.Label2.TabIndex = 2;
-            this.Label2.Text = "Please wait.";
-            this.Label2.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblDetail.BackColor = System.Drawing.Color.FromArgb(255, 255, 128);
+            this.lblDetail.Location = new System.Drawing.Point(28, 112);
+            this.lblDetail.Name = "lblDetail";
+            this.lblDetail.Size = new System.Drawing.Size(444, 22);
+            this.lblDetail.TabIndex = 2;
+            this.lblDetail.Text = "Please wait.";
+            this.lblDetail.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             //
             // LoadingForm
             //
@@ -62,9 +62,9 @@ namespace DorraBex
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(500, 154);
             this.ControlBox = false;
-            this.Controls.Add(this.Label2);
-            this.Controls.Add(this.Label1);
-            this.Controls.Add(this.ProgressBar1);
+            this.Controls.Add(this.lblDetail);
+            this.Controls.Add(this.lblStatus);
+            this.Controls.Add(this.progressLoading);
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "LoadingForm";

@@ -18,7 +18,7 @@ namespace DorraBex
         /// </summary>
         private void LoadingForm_Load(object sender, EventArgs e)
         {
-            ProgressBar1.Style = ProgressBarStyle.Marquee; // Continuous, Blocks, or Marquee
+            progressLoading.Style = ProgressBarStyle.Marquee; // Continuous, Blocks, or Marquee
         }
         /// <summary>
         /// Refresh and DoEvents repaint the new text and keep the marquee moving when the caller is
@@ -26,9 +26,9 @@ namespace DorraBex
         /// </summary>
         public void SetStatus(string statusText)
         {
-            Label1.Text = statusText;
-            Label1.Refresh();
-            ProgressBar1.Refresh();
+            lblStatus.Text = statusText;
+            lblStatus.Refresh();
+            progressLoading.Refresh();
             Application.DoEvents();
         }
         /// <summary>
@@ -36,8 +36,8 @@ namespace DorraBex
         /// </summary>
         public void SetDetail(string detailText)
         {
-            Label2.Text = detailText;
-            Label2.Refresh();
+            lblDetail.Text = detailText;
+            lblDetail.Refresh();
             Application.DoEvents();
         }
         private void ApplyLoadingFormDesign()
@@ -59,15 +59,15 @@ namespace DorraBex
             BackColor = appBackground;
             ForeColor = primaryText;
 
-            Label1.BackColor = appBackground;
-            Label1.ForeColor = primaryText;
-            Label1.Font = new Font("Segoe UI Semibold", 14F, FontStyle.Bold, GraphicsUnit.Point);
-            Label1.TextAlign = ContentAlignment.MiddleCenter;
+            lblStatus.BackColor = appBackground;
+            lblStatus.ForeColor = primaryText;
+            lblStatus.Font = new Font("Segoe UI Semibold", 14F, FontStyle.Bold, GraphicsUnit.Point);
+            lblStatus.TextAlign = ContentAlignment.MiddleCenter;
 
-            Label2.BackColor = appBackground;
-            Label2.ForeColor = secondaryText;
-            Label2.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point);
-            Label2.TextAlign = ContentAlignment.MiddleCenter;
+            lblDetail.BackColor = appBackground;
+            lblDetail.ForeColor = secondaryText;
+            lblDetail.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point);
+            lblDetail.TextAlign = ContentAlignment.MiddleCenter;
         }
     }
 }

@@ -305,7 +305,7 @@ namespace DorraBex.Tests
 
         protected static string[] LibraryColumn(Form1 form, int column)
         {
-            return form.DataGridView1.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
+            return form.dgvSongLibrary.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
         }
 
         /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>

@@ -31,8 +31,8 @@ namespace DorraBex.Tests
                 Assert.Contains("missing MP3 1", status);
                 Assert.Equal(new[] { "Artist One", "Artist Two" }, LibraryColumn(form, 1).OrderBy(a => a));
                 int row = Array.IndexOf(LibraryColumn(form, 1), "Artist One");
-                Assert.Equal("Title One", form.DataGridView1.Rows[row].Cells[2].Value);
-                Assert.Equal("SC1", form.DataGridView1.Rows[row].Cells[3].Value);
+                Assert.Equal("Title One", form.dgvSongLibrary.Rows[row].Cells[2].Value);
+                Assert.Equal("SC1", form.dgvSongLibrary.Rows[row].Cells[3].Value);
             });
         }
 
@@ -52,16 +52,16 @@ namespace DorraBex.Tests
                 Assert.Equal(new[] { "Alpha" }, LibraryColumn(form, 1));
                 form.SearchBox.Text = string.Empty;
                 form.SearchButton.PerformClick();
-                Assert.Equal(2, form.DataGridView1.Rows.Count);
+                Assert.Equal(2, form.dgvSongLibrary.Rows.Count);
 
-                form.DataGridView1.CurrentCell = form.DataGridView1.Rows[0].Cells[1];
+                form.dgvSongLibrary.CurrentCell = form.dgvSongLibrary.Rows[0].Cells[1];
                 Drive(new DialogScript().On<EditSongForm>(editor =>
                 {
                     ((TextBox)Field(editor, "txtArtist")).Text = "Gamma";
                     ((TextBox)Field(editor, "txtDiscId")).Text = "D9";
                     editor.AcceptButton.PerformClick();
                 }), () => form.mEditSongMenuItem.PerformClick());
-                Assert.Equal("Gamma", form.DataGridView1.Rows[0].Cells[1].Value);
+                Assert.Equal("Gamma", form.dgvSongLibrary.Rows[0].Cells[1].Value);
                 Assert.Equal("D9", Scalar("SELECT discid FROM karaoke WHERE artist = 'Gamma'"));
 
                 DropFiles(form, first, second, Path.Combine(Files, "notes.txt"));
@@ -87,7 +87,7 @@ namespace DorraBex.Tests
             {
                 for (int row = 0; row < 3; row++)
                 {
-                    Raise(form.DataGridView1, "OnCellDoubleClick", new DataGridViewCellEventArgs(1, row));
+                    Raise(form.dgvSongLibrary, "OnCellDoubleClick", new DataGridViewCellEventArgs(1, row));
                 }
 
                 Assert.Equal(new[] { "Song A", "Song B", "Song C" }, underHeading(form, "Song"));
@@ -134,7 +134,7 @@ namespace DorraBex.Tests
                 Func<int> singerRow = () => form.dgvSingers.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[1].Value) == "Erin").Index;
                 for (int i = 0; i < 2; i++)
                 {
-                    form.DataGridView1.CurrentCell = form.DataGridView1.Rows[0].Cells[1];
+                    form.dgvSongLibrary.CurrentCell = form.dgvSongLibrary.Rows[0].Cells[1];
                     Drive(new DialogScript().On<QueueSingerEditorForm>(editor =>
                     {
                         ((ComboBox)Field(editor, "cboSinger")).Text = i == 0 ? "Erin" : "erin";
@@ -149,7 +149,7 @@ namespace DorraBex.Tests
                 ((ToolStripMenuItem)Field(form, "kamikazeFromSingerListToolStripMenuItem")).PerformClick();
                 Assert.Equal(new[] { "Song A" }, QueueColumn(form, 1));
                 Assert.Equal(new[] { "Erin" }, QueueColumn(form, 3));
-                form.DataGridView1.CurrentCell = form.DataGridView1.Rows[0].Cells[1];
+                form.dgvSongLibrary.CurrentCell = form.dgvSongLibrary.Rows[0].Cells[1];
                 form.mRemoveSongFromSingerMenuItem.PerformClick();
                 Assert.Empty(LibraryColumn(form, 2));
                 ((ToolStripMenuItem)Field(form, "kamikazeFromSingerListToolStripMenuItem")).PerformClick();
