@@ -552,7 +552,7 @@ namespace DorraBex
                 // Row id 0 stands for "All Songs", meaning no singer filter. GetRowIntValue also
                 // returns 0 for a missing or unreadable row, so both cases fall back to the full
                 // library.
-                dgvSingers.Rows.Add(0, "All Songs", 0);
+                dgvSingers.Rows.Add(AllSongsSingerId, "All Songs", 0);
 
                 using (SQLiteConnection sqlConnection = new SQLiteConnection(GetDatabaseConnectionString()))
                 using (SQLiteCommand command = sqlConnection.CreateCommand()) {
@@ -647,7 +647,7 @@ namespace DorraBex
         private void UpdateSelectedSingerFromGrid() {
             DataGridViewRow selectedRow = GetSelectedSingerRow();
             if (selectedRow == null) {
-                mSelectedSingerId = 0;
+                mSelectedSingerId = AllSongsSingerId;
                 mSelectedSingerName = string.Empty;
             }
             else {
@@ -847,7 +847,7 @@ namespace DorraBex
             // When hiding the displayed singer while hidden singers are filtered out, reset to
             // "All Songs" first so the reload does not try to reselect the hidden row.
             if (hidden && mSelectedSingerId == singerId && !chkShowAllSingers.Checked) {
-                mSelectedSingerId = 0;
+                mSelectedSingerId = AllSongsSingerId;
                 mSelectedSingerName = string.Empty;
             }
 

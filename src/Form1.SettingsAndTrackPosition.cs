@@ -72,9 +72,9 @@ namespace DorraBex
                 }
                 mIdleOverlayImagePath = GetApplicationSetting(IdleOverlayImagePathSettingKey) ?? string.Empty;
                 mQueueTickerEnabled = GetBooleanApplicationSetting(QueueTickerEnabledSettingKey, mQueueTickerEnabled);
-                // This defaults to 5 and is then clamped to the range 1 to
-                // MaximumQueueTickerSongCount.
-                mQueueTickerSongCount = ClampQueueTickerSongCount(GetIntegerApplicationSetting(QueueTickerSongCountSettingKey, 5));
+                // This defaults to DefaultQueueTickerSongCount and is then clamped to the range 1
+                // to MaximumQueueTickerSongCount.
+                mQueueTickerSongCount = ClampQueueTickerSongCount(GetIntegerApplicationSetting(QueueTickerSongCountSettingKey, DefaultQueueTickerSongCount));
                 mRequestQrCodeEnabled = GetBooleanApplicationSetting(RequestQrCodeEnabledSettingKey, mRequestQrCodeEnabled);
                 mOnlineApiBaseUrl = OnlineApiClient.NormalizeBaseUrl(GetApplicationSetting(OnlineApiBaseUrlSettingKey));
                 mOnlineAuthToken = GetApplicationSetting(OnlineAuthTokenSettingKey) ?? string.Empty;

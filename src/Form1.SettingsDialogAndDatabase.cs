@@ -277,7 +277,7 @@ namespace DorraBex
         /// </summary>
         private void ReloadDatabaseBackedStateAfterRestore()
         {
-            mSelectedSingerId = 0;
+            mSelectedSingerId = AllSongsSingerId;
             // This must come before the Apply and Update calls, because they read the fields it
             // sets.
             LoadApplicationSettings();
