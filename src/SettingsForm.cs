@@ -315,7 +315,7 @@ namespace DorraBex
             // rule: 2250 ms gives 2.2 s and 2345 ms gives 2.3 s. The value is then clamped,
             // because assigning a Value outside Minimum..Maximum throws. For example, 12000 ms
             // becomes the 10 s maximum and a negative value becomes the minimum.
-            decimal seconds = Math.Round((decimal)fadeOutDurationMs / 1000M, 1);
+            decimal seconds = Math.Round(fadeOutDurationMs / 1000M, 1);
 
             if (seconds < nudFadeOutSeconds.Minimum)
             {

@@ -234,7 +234,7 @@ namespace DorraBex
 
                 // Linear ramp from the starting volume that reaches exactly 0 on the last step.
                 // The volume is not restored afterwards.
-                var nextVolume = startingVolume * (1.0 - ((double)step / (double)steps));
+                var nextVolume = startingVolume * (1.0 - ((double)step / steps));
                 InvokeSync(w => { w.Volume = nextVolume; return true; }, false);
                 await System.Threading.Tasks.Task.Delay(delayMs);
             }
