@@ -651,7 +651,7 @@ namespace DorraBex
             }
 
             UpdateSelectedSingerFromGrid();
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private void chkAutoPlay_CheckedChanged(object sender, EventArgs e)
@@ -673,7 +673,7 @@ namespace DorraBex
             if (!mLoadingSettings) {
                 SaveApplicationSetting(ShowAllSingersSettingKey, chkShowAllSingers.Checked ? "1" : "0");
                 LoadSingers();
-                GetFiles();
+                ReloadSongLibrary();
             }
         }
 

@@ -536,7 +536,7 @@ namespace DorraBex
             }
         }
 
-        private void GetFiles()
+        private void ReloadSongLibrary()
         {
             LoadSongLibrary(SearchBox.Text);
         }
@@ -853,7 +853,7 @@ namespace DorraBex
 
             LoadSingers();
             // Runs after LoadSingers because the reload may change mSelectedSingerId.
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private void AddSongToSingerMenuItem_Click(object sender, EventArgs e) {
@@ -883,7 +883,7 @@ namespace DorraBex
             // The singer list is reloaded to show a newly created singer. The song list is
             // reloaded only when it is showing that singer.
             if (mSelectedSingerId == singerId) {
-                GetFiles();
+                ReloadSongLibrary();
             }
         }
 
@@ -945,7 +945,7 @@ namespace DorraBex
             }
 
             ExecuteSingerSongCommand("DELETE FROM singer_songs WHERE singer_id = @singerId AND karaoke_id = @karaokeId", mSelectedSingerId, karaokeId);
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private static void ExecuteSingerSongCommand(string commandText, int singerId, int karaokeId) {
@@ -1003,7 +1003,7 @@ namespace DorraBex
         }
 
         private void SearchButton_Click(object sender, EventArgs e) {
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private void SearchBox_KeyDown(object sender, KeyEventArgs e) {
@@ -1013,7 +1013,7 @@ namespace DorraBex
 
             // The key is consumed so the single-line box does not beep.
             e.SuppressKeyPress = true;
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private void EditSongMenuItem_Click(object sender, EventArgs e) {
@@ -1041,7 +1041,7 @@ namespace DorraBex
                 }
             }
 
-            GetFiles();
+            ReloadSongLibrary();
         }
 
         private void dgvSongQueue_DragEnter(object sender, DragEventArgs e) {

@@ -929,7 +929,7 @@ namespace DorraBex
             // Singers and files are reloaded after the dialog closes, because the import may have
             // changed them.
             LoadSingers();
-            GetFiles();
+            ReloadSongLibrary();
         }
     }
 }

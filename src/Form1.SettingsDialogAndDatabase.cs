@@ -134,7 +134,7 @@ namespace DorraBex
                 UpdatePreviewVisibility();
                 UpdateSingerViewToggleText();
                 LoadSingers();
-                GetFiles();
+                ReloadSongLibrary();
                 UpdateOnlineRequestPolling();
                 BeginRefreshOnlineRequestBadge();
                 UpdateRequestQrCode();
@@ -288,7 +288,7 @@ namespace DorraBex
             UpdatePreviewVisibility();
             UpdateSingerViewToggleText();
             LoadSingers();
-            GetFiles();
+            ReloadSongLibrary();
             LoadSavedQueue();
             UpdateOnlineRequestPolling();
             BeginRefreshOnlineRequestBadge();

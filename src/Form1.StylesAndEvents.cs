@@ -298,7 +298,7 @@ namespace DorraBex
                 loadingForm.SetStatus("Loading karaoke files...");
                 loadingForm.SetDetail("The more karaoke files you have, the longer this can take.");
                 LoadSingers();
-                GetFiles();
+                ReloadSongLibrary();
                 LoadSavedQueue();
             }
             catch (Exception exception)

@@ -219,8 +219,8 @@ namespace DorraBex
         /// </summary>
         private static bool HasMatchingMp3File(FileInfo cdgFile)
         {
-            string mpgPath = Path.ChangeExtension(cdgFile.FullName, ".mp3");
-            return File.Exists(mpgPath);
+            string mp3Path = Path.ChangeExtension(cdgFile.FullName, ".mp3");
+            return File.Exists(mp3Path);
         }
 
         /// <summary>
