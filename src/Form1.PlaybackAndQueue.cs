@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Data.Common;
 using System.Windows.Forms;
 using Un4seen.Bass;
-using Un4seen.Bass.AddOn.Mix;
 using CDGNet;
 using System.Text;
 using System.Threading.Tasks;

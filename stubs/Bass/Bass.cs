@@ -1,9 +1,8 @@
-// Stand-in for the BASS audio library's .NET wrapper (Un4seen.Bass, Un4seen.Bass.AddOn.Fx and
-// Un4seen.Bass.AddOn.Mix). No registry serves the real library, and it drives a sound device that
-// these machines lack. This stand-in holds only the members the program calls. It makes no sound
-// and decodes nothing: each channel keeps a clock that runs while the channel plays, scaled by its
-// tempo attribute, and positions convert to bytes at one fixed PCM format (44100 Hz, stereo, 32-bit
-// float samples).
+// Stand-in for the BASS audio library's .NET wrapper (Un4seen.Bass and Un4seen.Bass.AddOn.Fx). No
+// registry serves the real library, and it drives a sound device that these machines lack. This
+// stand-in holds only the members the program calls. It makes no sound and decodes nothing: each
+// channel keeps a clock that runs while the channel plays, scaled by its tempo attribute, and
+// positions convert to bytes at one fixed PCM format (44100 Hz, stereo, 32-bit float samples).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -449,13 +448,5 @@ namespace Un4seen.Bass.AddOn.Fx
         {
             return Bass.CreateTempoStream(channel, flags);
         }
-    }
-}
-
-namespace Un4seen.Bass.AddOn.Mix
-{
-    /// <summary>The mixer add-on; the program imports its namespace but calls none of it.</summary>
-    public static class BassMix
-    {
     }
 }
