@@ -320,7 +320,6 @@ namespace DorraBex
 
             bool playbackStarted = false;
             bool wasQueuePlayback = mCurrentPlaybackFromQueue;
-            bool mp4PlaybackStarted = false;
 
             mPlayInProgress = true;
             UpdateQueueButtons();
@@ -337,7 +336,7 @@ namespace DorraBex
 
                 if (IsMP4File(playbackPath)) {
                     PlayMP4(playbackPath);
-                    mp4PlaybackStarted = true;
+                    playbackStarted = true;
                     RecordPlaybackHistory(playbackPath);
                     UpdateQueueButtons();
                     return;
@@ -365,19 +364,19 @@ namespace DorraBex
                 ShowCDGWindow();
                 RecordPlaybackHistory(playbackPath);
                 StartCdgPlaybackTask(cdgLength, wasQueuePlayback);
-                mp4PlaybackStarted = true;
+                playbackStarted = true;
             }
             catch (Exception e) {
                 System.Windows.Forms.MessageBox.Show("Playback failed.\r\n\r\n" + e.Message);
                 StopPlayback();
             }
             finally {
-                // mp4PlaybackStarted is also set on the CDG path, so completion is skipped here in
-                // both cases. The render task or VideoWindow_PlaybackEnded reports completion
-                // later. Only early exits and failures are completed here, and they are never
-                // treated as natural, so auto-play does not advance.
-                if (!mp4PlaybackStarted) {
-                    CompletePlaybackAfterStop(playbackStarted, wasQueuePlayback);
+                // playbackStarted is set on both the MP4 and the CDG path, so completion is
+                // skipped here in both cases. The render task or VideoWindow_PlaybackEnded reports
+                // completion later. Only early exits and failures are completed here, and they are
+                // never treated as natural, so auto-play does not advance.
+                if (!playbackStarted) {
+                    CompletePlaybackAfterStop(false, wasQueuePlayback);
                 }
             }
         }
